@@ -1,0 +1,9 @@
+public enum CustomWallPostPrivacy
+{
+	Everyone,
+	NetworksFriends,
+    FriendsOfFriends,
+    AllFriends,
+	Self,
+	NoFriends
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public enum FadeType
+{
+  FADEIN, 
+  FADEOUT,
+  XFADE_EP 
+}

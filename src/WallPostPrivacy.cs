@@ -1,0 +1,8 @@
+public enum WallPostPrivacy
+{
+	Everyone,
+    Custom,
+    AllFriends,
+    NetworksFriends,
+    FriendsOfFriends
+}

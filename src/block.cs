@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class block : MonoBehaviour {
+	
+	void OnCollisionEnter (Collision collision){
+		Destroy(gameObject);
+	}
+	
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class rotateSphere : MonoBehaviour 
+{	
+	private float rotaterX; 
+	private float rotaterY;
+	private float rotaterZ;
+	
+	// Use this for initialization
+	void Start () 
+	{
+		rotaterX = Random.Range(0,359);
+		rotaterY = Random.Range(0,359);
+		rotaterZ = Random.Range(0,359);
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		
+		if (transform.parent.rigidbody.isKinematic)
+		{
+			rotaterX += 5 * Time.deltaTime;
+			rotaterY += 7 * Time.deltaTime; 
+			rotaterZ += 9 * Time.deltaTime;
+			
+			if(rotaterX>359)
+			rotaterX = 0;
+			if(rotaterY>359)
+			rotaterY = 0;
+			if(rotaterZ>359)
+			rotaterZ = 0;
+			
+			transform.eulerAngles = new Vector3(rotaterX, rotaterY, rotaterZ);
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using LitJson;
+
+public class test : MonoBehaviour
+{
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+	}
+}
