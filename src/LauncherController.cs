@@ -144,7 +144,7 @@ public class LauncherController : MonoBehaviour {
 				go.renderer.material.color = gemColorC;
 				}
 		
-		StopCoroutine("Blink");
+		StopCoroutine("DoBlink");
 		StopCoroutine("Beep");
 	}
 }

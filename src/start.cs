@@ -96,6 +96,8 @@ public class start : MonoBehaviour
 		{
 			ac.spotMusic["mainMenu_bg"].Play();	
 		}
+		
+		checkHoverForSound();
 	}
 	
 	
