@@ -289,7 +289,7 @@ namespace UnityEngine
 				bool script = t.Assembly != typeof(Engine).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (script && !f.IsPublic) continue;
 					bool keep;
 					object value = Copy(f.GetValue(from), map, script, out keep);

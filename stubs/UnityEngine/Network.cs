@@ -15,11 +15,10 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class RPC : Attribute { }
 
+	// This player, the only one the stand-in has.
 	public struct NetworkPlayer
 	{
-		internal int index;
-
-		public override string ToString() { return index.ToString(); }
+		public override string ToString() { return "0"; }
 	}
 
 	public class NetworkView : Behaviour
