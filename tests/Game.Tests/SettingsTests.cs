@@ -1,0 +1,47 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// J6: the input manager and the settings screen.
+public class SettingsTests
+{
+	static configMenu Inputs()
+	{
+		GameObject go = new GameObject("inputs");
+		go.tag = "inputs";
+		return go.AddComponent<configMenu>();
+	}
+
+	[Fact]
+	public void TheConfigSceneRebindsAControlAndSavesTheSettingsForLaterLevels()
+	{
+		Stage.Fresh();
+		configMenu inputs = Inputs();
+		configuration config = new GameObject("configuration").AddComponent<configuration>();
+		config.home_screen_background = Stage.Texture("background", 1280, 1024);
+		Host.Frames(2);
+		Assert.True(inputs.menuOn);
+		Assert.True(Host.IsPlaying("configMenu"));
+
+		Host.ClickButton("Space");
+		Host.Tap("f");
+		Host.Frame();
+		Assert.Equal("F", inputs.inputString[2]);
+		Host.Frame();
+		Host.Hold("f");
+		Host.Frame();
+		Assert.True(inputs.isInputDown[2]);
+		Host.Frame();
+		Assert.True(inputs.isInput[2]);
+		Assert.False(inputs.isInputDown[2]);
+
+		Host.ClickButton("Launcher +");
+		Host.ClickButton("Music -");
+		Assert.Equal(3, PlayerPrefs.GetInt("inputSensitivity"));
+		Assert.Equal(0.4f, PlayerPrefs.GetFloat("musicVolume"), 3);
+
+		Host.ClickButton("BACK");
+		Assert.Equal("start", Application.loadedLevelName);
+		Assert.Empty(Host.Exceptions);
+	}
+}
