@@ -61,6 +61,7 @@ public class elementus_editor : MonoBehaviour {
 		mapScreenShot = new Texture2D(256,256);
 		url = "file://" + Application.dataPath + "/resources/demo/";
 		Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+		info = new DirectoryInfo(Application.dataPath + "/resources/demo/");
 		StartCoroutine("makeScreensOfAll");
 	}
 
@@ -70,6 +71,7 @@ public class elementus_editor : MonoBehaviour {
 		fileWindow = new Rect(Screen.width/2-300, Screen.height/2-250, 600, 500);
 		popUpRect = new Rect(Screen.width/2-100, Screen.height/2-40, 200, 50);		
 		if (getfiles) {	
+			fileInfo = info.GetFiles("*.txt");
 		}
 		
 		if (!saveMapBool && !loadMapBool) {
@@ -459,6 +461,12 @@ public class elementus_editor : MonoBehaviour {
 	}
 
 	#region screenshot Thumb
+	IEnumerator makeScreensOfAll() {
+		foreach (FileInfo fi in info.GetFiles("*.txt")) {
+			yield return StartCoroutine("makeScreen", fi.Name);
+		}
+	}
+	
 	IEnumerator makeScreen( string mapname ) {
 		yield return new WaitForEndOfFrame();
 		screenShotCamera.enabled = true;
