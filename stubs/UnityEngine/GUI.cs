@@ -189,10 +189,13 @@ namespace UnityEngine
 
 		const float Spacing = 4, LineHeight = 22, DefaultWidth = 100;
 		static readonly Stack<Group> groups = new Stack<Group>();
+		static readonly Stack<Rect> scrollViews = new Stack<Rect>();
+		internal static readonly Dictionary<Rect, Vector2> scrollContents = new Dictionary<Rect, Vector2>();
 
 		internal static void BeginCall()
 		{
 			groups.Clear();
+			scrollViews.Clear();
 			groups.Push(new Group { area = new Rect(0, 0, Screen.width, Screen.height) });
 		}
 
@@ -286,6 +289,7 @@ namespace UnityEngine
 			g.used += pixels;
 		}
 
+		// The scroll position is kept within the content, as laid out last frame.
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
 		{
 			float? w, h;
@@ -293,14 +297,20 @@ namespace UnityEngine
 			Group g = groups.Peek();
 			float rest = g.horizontal ? g.area.height : g.area.height - g.used;
 			Rect r = Next(w, h ?? (rest > 10000 ? LineHeight * 10 : Math.Max(LineHeight, rest)));
-			GUI.BeginClip(new Vector2(r.x - scrollPosition.x, r.y - scrollPosition.y), GUI.ToScreen(r));
+			Rect view = GUI.ToScreen(r);
+			Vector2 content;
+			if (scrollContents.TryGetValue(view, out content))
+				scrollPosition = new Vector2(Mathf.Clamp(scrollPosition.x, 0, Math.Max(0, content.x - r.width)), Mathf.Clamp(scrollPosition.y, 0, Math.Max(0, content.y - r.height)));
+			scrollViews.Push(view);
+			GUI.BeginClip(new Vector2(r.x - scrollPosition.x, r.y - scrollPosition.y), view);
 			BeginGroup(new Rect(0, 0, r.width, float.MaxValue), false);
 			return scrollPosition;
 		}
 
 		public static void EndScrollView()
 		{
-			groups.Pop();
+			Group g = groups.Pop();
+			scrollContents[scrollViews.Pop()] = new Vector2(g.across, g.used);
 			GUI.EndClip();
 		}
 

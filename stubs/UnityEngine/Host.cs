@@ -34,6 +34,7 @@ namespace UnityEngine.StandIn
 			Network.Reset();
 			HostingPage.Reset();
 			GUI.drawn.Clear();
+			GUILayout.scrollContents.Clear();
 			Exceptions.Clear();
 			Played.Clear();
 			UrlRewrites.Clear();
