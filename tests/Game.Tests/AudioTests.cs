@@ -1,0 +1,171 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// J14: the audio controller, its mixer and its kinds of sound.
+public class AudioTests
+{
+	static AudioController Audio()
+	{
+		Stage.Fresh();
+		Stage.MainCamera();
+		AudioController ac = AudioController.Instance;
+		Host.Frames(2);
+		return ac;
+	}
+
+	static AudioSource Source(string clip)
+	{
+		return new[] { "drySounds", "ambientSounds", "superWetSounds" }.SelectMany(n => GameObject.Find(n).GetComponentsInChildren<AudioSource>())
+			.First(s => s.clip != null && s.clip.name == clip);
+	}
+
+	static int Count(string clip) { return Host.Played.Count(p => p == clip); }
+
+	[Fact]
+	public void BussesStartFromThePrefsAndTheJukeboxPlaysTheTracksInTurn()
+	{
+		Stage.Fresh();
+		PlayerPrefs.SetFloat("masterVolume", 0.8f);
+		PlayerPrefs.SetFloat("fxVolume", 0.6f);
+		PlayerPrefs.SetFloat("musicVolume", 0.4f);
+		AudioController ac = AudioController.Instance;
+		Host.Frames(2);
+		// ball_fire: 0.6 on "bat" (0.5) under "sfx" under "main".
+		Assert.Equal(0.6f * 0.5f * 0.6f * 0.8f, Source("fireBall").volume, 4);
+		ac.mixer.setBusLevel("main", 0.5f);
+		Assert.Equal(0.6f * 0.5f * 0.6f * 0.5f, Source("fireBall").volume, 4);
+
+		string[] played = new string[3];
+		for (int i = 0; i < 3; i++)
+		{
+			ac.currentContext = SoundContext.BUSTAMOVE;
+			ac.gameIsPaused = false;
+			ac.jukebox.PlayNext();
+			played[i] = Host.Played.Last();
+			float meta = played[i] == "track01" ? 0.8f : 0.6f;
+			Assert.Equal(meta * 0.5f * 0.4f * 0.5f, Source(played[i]).volume, 4);
+			// Music_Basic keeps the track going by jumping back to its loop start.
+			Host.RunSeconds(1);
+			Assert.True(Host.IsPlaying(played[i]));
+			ac.handleLevelOver();
+			Assert.False(Host.IsPlaying(played[i]));
+		}
+		Assert.NotEqual(played[0], played[1]);
+		Assert.Equal(played[0], played[2]);
+		Assert.Contains("mapCleared_v2", Host.Played);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void GameOverAndMapOverStopAllButTheirExceptionsOnlyInPlay()
+	{
+		AudioController ac = Audio();
+		Assert.Equal(AudioMixer.DEFAULT_SFX_VOLUME, ac.mixer.getBusLevel("sfx"));
+		ac.currentContext = SoundContext.LOADMENU;
+		ac.sfx["menu_hover"].Play();
+		ac.handleGameOver();
+		Assert.True(Host.IsPlaying("menuHover"));
+		Assert.Equal(0, Count("gameOver_v2"));
+
+		ac.currentContext = SoundContext.BUSTAMOVE;
+		ac.sfx["highScore"].Play();
+		ac.handleGameOver();
+		Assert.False(Host.IsPlaying("menuHover"));
+		Assert.True(Host.IsPlaying("highScore"));
+		Assert.Equal(SoundContext.INBETWEEN, ac.currentContext);
+		Assert.Equal(1, Count("gameOver_v2"));
+		ac.handleLevelOver();
+		Assert.Equal(0, Count("mapCleared_v2"));
+
+		ac.handleRoundOver();
+		Assert.Equal(1, Count("roundCleared_v2"));
+		ac.handleRoundOver();
+		Assert.Equal(1, Count("roundCleared_v2"));
+	}
+
+	[Fact]
+	public void PauseStopsTheLoopsAndPausesTheJukeboxThenResumesBoth()
+	{
+		AudioController ac = Audio();
+		ac.jukebox.PlayNext();
+		string track = Host.Played.Last();
+		ac.handleSpecialAvailable(1);
+		ac.handlePause();
+		Assert.True(ac.gameIsPaused);
+		Assert.False(Host.IsPlaying(track));
+		Assert.False(Host.IsPlaying("specialAvailable_loop_v3"));
+		ac.handlePause();
+		Assert.False(ac.gameIsPaused);
+		Assert.True(Host.IsPlaying(track));
+		Assert.True(Host.IsPlaying("specialAvailable_loop_v3"));
+		Assert.Contains("autofire", Host.Played);
+		ac.handleSpecialAvailable(-1);
+		Host.RunSeconds(3);
+		Assert.False(Host.IsPlaying("specialAvailable_loop_v3"));
+		Assert.True(Host.IsPlaying(track));
+	}
+
+	[Fact]
+	public void EachKindOfSoundKeepsItsRule()
+	{
+		AudioController ac = Audio();
+		ac.sfx["highScore"].Play();
+		ac.sfx["highScore"].Stop();
+		Assert.True(Host.IsPlaying("highScore"));
+
+		float[] pitches = Enumerable.Range(0, 5).Select(i => { ac.sfx["generic_pop"].Play(); return ac.sfx["generic_pop"].Pitch; }).ToArray();
+		Assert.Equal(5, Count("pop_generic_v4"));
+		Assert.All(pitches, p => Assert.InRange(p, 0.75f, 1f));
+		Assert.True(pitches.Distinct().Count() > 1);
+
+		ac.sfx["launcher_fall_warning"].Play();
+		ac.sfx["menu_hover"].Play();
+		Host.RunSeconds(6);
+		Assert.Equal(2, Count("launcherFallWarning"));
+		Assert.True(Host.IsPlaying("menuHover"));
+
+		Loop_Playout playout = new GameObject("playout").AddComponent<Loop_Playout>();
+		playout.Setup(1, "bat", "Audio/fx/general/boardBG", 0, 0);
+		CompositeSoundEffect both = new GameObject("both").AddComponent<CompositeSoundEffect>();
+		both.fxArray = new AudioSourceWrapper[] { playout, ac.sfx["menu_hover"] };
+		both.Play();
+		Host.RunSeconds(0.5f);
+		both.Stop();
+		Assert.False(Host.IsPlaying("menuHover"));
+		Assert.True(Host.IsPlaying("boardBG"));
+		Host.RunSeconds(0.1f);
+		Assert.False(Host.IsPlaying("boardBG"));
+
+		AudioClipCollection_Basic squeaks = new GameObject("squeaks").AddComponent<AudioClipCollection_Basic>();
+		squeaks.Setup(1, "bat", "Audio/fx/launcher/startSqueaks", false);
+		squeaks.Play();
+		squeaks.Play();
+		squeaks.Stop();
+		squeaks.Play();
+		Assert.Equal(new[] { "squeak02", "squeak01" }, Host.Played.Where(p => p.StartsWith("squeak")));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void FadesLowerToSilenceAndCrossFadesRaiseTheOther()
+	{
+		AudioController ac = Audio();
+		AudioSourceWrapper hover = ac.sfx["menu_hover"], alert = ac.sfx["launcher_fall_warning"];
+		hover.Play();
+		ac.mixer.Fade(FadeType.FADEOUT, hover, 10);
+		Host.RunSeconds(0.5f);
+		Assert.True(Host.IsPlaying("menuHover"));
+		Assert.InRange(hover.Volume, 0.02f, 0.15f);
+		Host.RunSeconds(1.5f);
+		Assert.False(Host.IsPlaying("menuHover"));
+		Assert.Equal(0.2f, hover.Volume, 4);
+
+		ac.mixer.Fade(FadeType.XFADE_EP, hover, alert, 1);
+		Host.RunSeconds(1.1f);
+		Assert.Equal(1, hover.Volume);
+		Assert.Equal(0, alert.Volume);
+		Assert.Empty(Host.Exceptions);
+	}
+}
