@@ -32,6 +32,7 @@ public class AudioTests
 		PlayerPrefs.SetFloat("musicVolume", 0.4f);
 		AudioController ac = AudioController.Instance;
 		Host.Frames(2);
+		Assert.All(ac.sfx.Values.Concat(ac.spotMusic.Values), w => Assert.Equal(44100, w.ClipSR));
 		// ball_fire: 0.6 on "bat" (0.5) under "sfx" under "main".
 		Assert.Equal(0.6f * 0.5f * 0.6f * 0.8f, Source("fireBall").volume, 4);
 		ac.mixer.setBusLevel("main", 0.5f);
