@@ -309,6 +309,9 @@ public class bat : MonoBehaviour {
 	        print(e.Message);
 	      }
 	    }
+		if(file == string.Empty){
+			return;
+		}
 		
 		string[] levelSplin = file.Split('@');
 		difficulty = int.Parse(levelSplin[2]);
@@ -1175,6 +1178,7 @@ public class bat : MonoBehaviour {
 		connectedAsServer = true;
 		// start clock for host
 		tijd = 0;
+		clockSend = 0;
 		
 		if(mapList.Count == 0){
 			loadLevelCustomMap(lvl2load);

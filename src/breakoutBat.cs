@@ -178,6 +178,10 @@ public class breakoutBat : MonoBehaviour {
                 print(ex.Message);
             }
         }
+        if (_map == string.Empty)
+        {
+            return;
+        }
 
         string[] _superArray = _map.Split('@');
         difficulty = int.Parse(_superArray[2]);
@@ -816,6 +820,7 @@ public class breakoutBat : MonoBehaviour {
         connectedAsClient = false;
         connectedAsServer = true;
         tijd = 0f;
+        clockSend = 0;
         if (mapList.Count == 0)
         {
             loadLevelCustomMap(lvl2load);
