@@ -23,8 +23,8 @@ class AchievementItem : Object
 		adjust = .01F;
 		if(this.hasDisplayedForMilliseconds > this.displayForMilliseconds){
 			didFadeIn = true;
+			visible = true;
 		}
-		visible = true;
 	}
 	
 	public void synch()

@@ -50,7 +50,7 @@ public class Glyph : MonoBehaviour {
 				fadeScalar = 1f;
 			}
 					
-			alpha = alpha*fadeScalar;
+			alpha = fadeScalar;
 			gameObject.renderer.material.SetVector("_TintColor", new Vector4(0.0f, 1.0f, 1.0f, alpha));
 			yield return new WaitForSeconds(1.0f/30.0f);
 		}		

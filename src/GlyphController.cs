@@ -89,14 +89,12 @@ public class GlyphController : MonoBehaviour {
 	
 	public void TargetByTierAtIndex (int tierIndex, int glyphIndex) {
 		int localIndex = 0;
-		// Glyphs in the tier that come before the target are cancelled if they are on. The loop
-		// then toggles the target and stops, so glyphs after it are not touched. An index at or
-		// past the tier's size only cancels.
+		// The target is toggled and every other glyph in the tier that is on is cancelled. An
+		// index at or past the tier's size only cancels.
 		foreach (GameObject go in glyphs) {
 			if (go.GetComponent<Glyph>().tierIndex == tierIndex) {
 				if (localIndex == glyphIndex) {
 					go.GetComponent<Glyph>().Toggle();
-					break;
 				} else {
 					if (go.GetComponent<Glyph>().state) {
 						go.GetComponent<Glyph>().Cancel();
