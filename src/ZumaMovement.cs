@@ -67,6 +67,10 @@ public class ZumaMovement : MonoBehaviour
     // Update is called once per frame
     protected void Update ()
     {
+        // Steers the heading towards the target waypoint
+        targetHeading = waypoints[targetwaypoint].position - xform.position;
+        currentHeading = Vector3.Lerp(currentHeading, targetHeading.normalized, damping);
+
         if(useRigidbody == true)
         {
             // Multiplies the direction heading by speed to move object
