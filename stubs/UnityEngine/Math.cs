@@ -192,22 +192,6 @@ namespace UnityEngine
 
 		public static Matrix4x4 identity { get { return new Matrix4x4 { m = new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 } }; } }
 
-		internal static Matrix4x4 TRS(Vector3 t, Quaternion q, Vector3 s)
-		{
-			Vector3 cx = q * new Vector3(s.x, 0, 0), cy = q * new Vector3(0, s.y, 0), cz = q * new Vector3(0, 0, s.z);
-			return new Matrix4x4 { m = new float[] { cx.x, cy.x, cz.x, t.x, cx.y, cy.y, cz.y, t.y, cx.z, cy.z, cz.z, t.z, 0, 0, 0, 1 } };
-		}
-
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-		{
-			float[] r = new float[16];
-			for (int i = 0; i < 4; i++)
-				for (int j = 0; j < 4; j++)
-					for (int k = 0; k < 4; k++)
-						r[i * 4 + j] += a[i, k] * b[k, j];
-			return new Matrix4x4 { m = r };
-		}
-
 		public Matrix4x4 inverse
 		{
 			get

@@ -243,15 +243,6 @@ namespace UnityEngine
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
-		internal Matrix4x4 localToWorldMatrix
-		{
-			get
-			{
-				Matrix4x4 local = Matrix4x4.TRS(localPos, localRot, localScl);
-				return parentField == null ? local : parentField.localToWorldMatrix * local;
-			}
-		}
-
 		public Vector3 position
 		{
 			get { return parentField == null ? localPos : parentField.TransformPoint(localPos); }
@@ -294,8 +285,18 @@ namespace UnityEngine
 
 		public Transform root { get { return parentField == null ? this : parentField.root; } }
 
-		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return localToWorldMatrix.inverse.MultiplyPoint3x4(p); }
+		// Scale, rotate and move by each transform up the chain (an axis scaled to zero maps back to 0).
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			Vector3 local = localPos + localRot * Vector3.Scale(localScl, p);
+			return parentField == null ? local : parentField.TransformPoint(local);
+		}
+
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 v = Quaternion.Inverse(localRot) * ((parentField == null ? p : parentField.InverseTransformPoint(p)) - localPos);
+			return new Vector3(localScl.x == 0 ? 0 : v.x / localScl.x, localScl.y == 0 ? 0 : v.y / localScl.y, localScl.z == 0 ? 0 : v.z / localScl.z);
+		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public Transform Find(string childName)

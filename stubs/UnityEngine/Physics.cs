@@ -158,14 +158,22 @@ namespace UnityEngine
 			List<KeyValuePair<Collider, Collider>> entered = new List<KeyValuePair<Collider, Collider>>(), stayed = new List<KeyValuePair<Collider, Collider>>();
 			byId.Clear();
 			foreach (Collider c in all) byId[c.GetHashCode()] = c;
+			Vector3[] at = new Vector3[all.Count];
+			float[] radius = new float[all.Count];
+			bool[] bodied = new bool[all.Count];
+			for (int i = 0; i < all.Count; i++)
+			{
+				at[i] = all[i].transform.position;
+				radius[i] = all[i].WorldRadius;
+				bodied[i] = all[i].rigidbody;
+			}
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
+					if (!bodied[i] && !bodied[j] || Vector3.Distance(at[i], at[j]) > radius[i] + radius[j]) continue;
 					Collider a = all[i], b = all[j];
 					long key = Key(a, b);
 					if (ignored.Contains(key) || a.gameObject == b.gameObject) continue;
-					if (!a.rigidbody && !b.rigidbody) continue;
-					if (Vector3.Distance(a.transform.position, b.transform.position) > a.WorldRadius + b.WorldRadius) continue;
 					now.Add(key);
 					(touching.Contains(key) ? stayed : entered).Add(new KeyValuePair<Collider, Collider>(a, b));
 				}
