@@ -363,6 +363,7 @@ namespace UnityEngine
 			{
 				GUI.BeginCall();
 				Call(mb, "OnGUI", null);
+				GUI.EndCall();
 			}
 			GUI.EndFrame();
 			Resume(co => co.waitingFor is WaitForEndOfFrame);

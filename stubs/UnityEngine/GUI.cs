@@ -140,22 +140,46 @@ namespace UnityEngine
 
 		public delegate void WindowFunction(int id);
 
+		// A window's function runs once the script's OnGUI is done, with the colour and skin it was
+		// called with; a later window with the same id in that OnGUI takes the earlier one's place.
+		sealed class PendingWindow
+		{
+			internal int id;
+			internal Rect rect;
+			internal WindowFunction func;
+			internal Color color;
+			internal GUISkin skin;
+		}
+
+		static readonly List<PendingWindow> windows = new List<PendingWindow>();
+
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
 		{
 			Record("Window", clientRect, text, null);
-			Vector2 saved = offset;
-			offset = new Vector2(0, 0);
-			Push(new Vector2(clientRect.x, clientRect.y), clientRect);
-			int depth = GUILayout.Depth;
-			GUILayout.BeginGroup(new Rect(0, 0, clientRect.width, clientRect.height), false);
-			try { func(id); }
-			finally
-			{
-				GUILayout.PopTo(depth);
-				Pop();
-				offset = saved;
-			}
+			PendingWindow w = windows.Find(p => p.id == id);
+			if (w == null) windows.Add(w = new PendingWindow { id = id });
+			w.rect = clientRect;
+			w.func = func;
+			w.color = color;
+			w.skin = skin;
 			return clientRect;
+		}
+
+		internal static void EndCall()
+		{
+			foreach (PendingWindow w in windows.ToArray())
+			{
+				color = w.color;
+				skin = w.skin;
+				offset = new Vector2(0, 0);
+				Push(new Vector2(w.rect.x, w.rect.y), w.rect);
+				GUILayout.BeginCall();
+				GUILayout.BeginGroup(new Rect(0, 0, w.rect.width, w.rect.height), false);
+				try { w.func(w.id); }
+				catch (Exception e) { Engine.Report(e); }
+				finally { Pop(); }
+			}
+			windows.Clear();
 		}
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)

@@ -58,6 +58,8 @@ static class Arena
 	// A lattice point of the maps: core + i*(0.875,0.5) + j*(0,1).
 	public static Vector3 Slot(int i, int j) { return Core + new Vector3(0.875f * i, 0.5f * i + j, 0); }
 
+	static Vector3 Ring(float radius) { return Core - new Vector3(0, radius, 0); }
+
 	public static batSingleplay Build()
 	{
 		Camera cam = Stage.MainCamera();
@@ -69,14 +71,15 @@ static class Arena
 		spin.xRing = Obj("xRing", core); spin.yRing = Obj("yRing", core); spin.zRing = Obj("zRing", core); spin.coreSphere = Obj("coreSphere", core);
 
 		GameObject placers = Obj("placers", Core);
-		for (int i = -6; i <= 6; i++)
-			for (int j = -7; j <= 7; j++)
+		for (int i = -9; i <= 9; i++)
+			for (int j = -12; j <= 12; j++)
 			{
 				Vector3 p = Slot(i, j);
-				if ((i != 0 || j != 0) && Vector3.Distance(p, Core) < 5.3f) Body(Obj("placer", p, placers, "placer"), 0.5f, true);
+				if ((i != 0 || j != 0) && Vector3.Distance(p, Core) < 7.3f) Body(Obj("placer", p, placers, "placer"), 0.5f, true);
 			}
 
-		GameObject launcher = Obj("new launcher", Slot(0, -7), null, "launcher");
+		// The launcher starts on the outer ring (bats[4]) and falls to rings 1 nearer each minute.
+		GameObject launcher = Obj("new launcher", Ring(7.5f), null, "launcher");
 		Body(launcher, 0.5f, true);
 		Bat = launcher.AddComponent<batSingleplay>();
 		LauncherController lc = launcher.AddComponent<LauncherController>();
@@ -106,7 +109,7 @@ static class Arena
 		Look(Bat.breakoutCol, "breakout");
 		Obj("breakoutDummie", launcher.transform.position, launcher, "breakoutDummie");
 		Bat.bats = new GameObject[5];
-		for (int b = 0; b < 5; b++) Bat.bats[b] = Obj("bat" + b, Slot(0, b < 4 ? -6 + b : -7));
+		for (int b = 0; b < 5; b++) Bat.bats[b] = Obj("bat" + b, Ring(b < 4 ? 6.5f - b : 7.5f));
 		Bat.conquestLight = Add<Light>("conquestLight");
 		Bat.MMLight1 = Add<Light>("MMLight1");
 		Bat.MMLight2 = Add<Light>("MMLight2");
@@ -145,7 +148,7 @@ static class Arena
 		shooter.transform.position = Slot(0, 7);
 		shooter.balloonsArray = Balls;
 		shooter.batScript = Bat;
-		Obj("powerUpTarget", Slot(0, -7), null, "powerUpTarget");
+		Obj("powerUpTarget", Ring(7.5f), null, "powerUpTarget");
 
 		Menu = Add<loadMenu>("loadMenu");
 		LoadMenu(Menu);
@@ -184,7 +187,14 @@ static class Arena
 		text = go.AddComponent<GUIText>();
 		Body(go, 0.5f, false);
 		go.AddComponent<GUI_onMouse>().batScript = Bat;
+		go.AddComponent<ShownText>();
 		return go;
+	}
+
+	// The engine sends mouse events to a GUI text only while it shows; its stand-in collider follows it.
+	class ShownText : MonoBehaviour
+	{
+		void LateUpdate() { collider.enabled = guiText.enabled; }
 	}
 
 	// Clicks at the screen point where the camera (at 0,0,-10, looking along z) sees the object.

@@ -20,6 +20,12 @@ public class ConquestTests
 		return bat;
 	}
 
+	static void Turn(string key, int frames)
+	{
+		Host.Hold(key);
+		Host.Frames(frames);
+	}
+
 	static float Angle(GameObject go)
 	{
 		Vector3 d = go.transform.position - Arena.Core;
@@ -32,17 +38,25 @@ public class ConquestTests
 		batSingleplay bat = Play("Easy", AirAndBlack);
 		GameObject black = bat.balloonlist[3];
 		float start = Angle(bat.gameObject);
-		Host.Hold("left");
-		Host.Frames(10);
-		Host.Release("left");
-		Host.Frames(40);
+		Turn("left", 10);
 		float turned = Angle(bat.gameObject);
-		Assert.True(turned < start - 10);
-		Host.SetAxis("MouseLeft", 0.25f);
+		Assert.True(turned < start - 15);
+		Turn("left shift", 10);
+		Assert.True(Angle(bat.gameObject) < turned - 30); // turbo turns twice as fast
+		Host.Release("left");
+		Turn("right", 10);
+		Host.Release("left shift");
+		Turn("right", 10);
+		Host.Release("right");
+		Host.Frames(40);
+		Assert.Equal(start, Angle(bat.gameObject), 0);
+		Host.SetAxis("MouseLeft", 0.5f);
+		Host.Frames(10);
+		Assert.True(Angle(bat.gameObject) > start + 20);
+		Host.SetAxis("MouseLeft", -0.5f);
 		Host.Frames(10);
 		Host.SetAxis("MouseLeft", 0);
-		Host.Frames(2);
-		Assert.True(Angle(bat.gameObject) > turned + 10);
+		Assert.Equal(start, Angle(bat.gameObject), 0);
 
 		Assert.Equal("air (Instance)", bat.balloonBlower.renderer.material.name);
 		Host.Tap("space");
@@ -68,10 +82,76 @@ public class ConquestTests
 		Assert.StartsWith("1|1|0|", PlayerPrefs.GetString("_ul_m"));
 		Assert.True(Host.RunUntil(() => bat.guiGetReady.material.color.a > 0.2f, 20));
 		Assert.Equal("SCORE : " + (200 + bonus), bat.guiScore.text);
+		Assert.Equal(200 + bonus, PlayerPrefs.GetInt("highscoreEasyRound1"));
 		Host.Tap("space");
 		Host.Frame();
 		Assert.Equal("Round 1 - Map 2", bat.name_Round.text);
 		Assert.Equal(6, bat.balloonlist.Count);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void EachMinuteTheLauncherFallsARingAndABallLeftOutsideItsOrbitEndsTheGame()
+	{
+		// A column from the core up to 7 units, inside the outer ring (7.5) but not the next (6.5).
+		batSingleplay bat = Play("Normal", "&3#-1.9#92&4#-1.9#93&3#-1.9#94&4#-1.9#95&3#-1.9#96&4#-1.9#97&3#-1.9#98@T@Column@7@trackName@");
+		Assert.True(Host.RunUntil(() => bat.fallingDown, 61));
+		Assert.True(bat.tijd > 60);
+		Assert.Contains("open_short", Host.Played);
+		Assert.True(Host.RunUntil(() => !bat.fallingDown, 2));
+		Assert.Equal(bat.bats[0].transform.position, bat.transform.position);
+
+		Assert.True(Host.RunUntil(() => bat.gameOver, 2));
+		Host.Frame();
+		Assert.Equal("TRY AGAIN", bat.guiGetReady.text);
+		Assert.True(bat.guiGameOver.enabled);
+		Host.RunSeconds(10);
+		Host.Click(10, 10);
+		Assert.False(Arena.Menu.turnMenuOff);
+		Assert.False(bat.gameOver);
+		Assert.Empty(bat.balloonlist);
+		Assert.Equal(bat.bats[4].transform.position, bat.transform.position);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheShotClockBeepsFromThreeAndFiresAtZero()
+	{
+		batSingleplay bat = Play("Easy", null);
+		Host.RunSeconds(9.4f);
+		Assert.Null(bat.lastBalloon);
+		Assert.Equal(3, Host.Played.Count(c => c == "autofireCountdown"));
+		Assert.True(Host.RunUntil(() => bat.lastBalloon, 0.2f));
+		Assert.Contains("fireBall", Host.Played);
+		Host.RunSeconds(0.2f);
+		Assert.Contains("startBell", Host.Played);
+		Assert.False(Arena.Bat.GetComponent<LauncherController>().isRunning);
+	}
+
+	[Fact]
+	public void TheLastMapOfARoundUnlocksTheNextRoundAndAModus()
+	{
+		Stage.Fresh();
+		PlayerPrefs.SetString("_ul_m", string.Concat(Enumerable.Repeat("1|", 100)));
+		PlayerPrefs.SetInt("highscoreEasyRound1", 1000000000);
+		// Each map: two linked air balls under the core, cleared by one shot from below.
+		for (int m = 1; m <= 10; m++)
+			File.WriteAllText(Path.Combine(Stage.Data, "resources", "demo", "Demo01_" + m.ToString("00") + ".txt"), "&3#-1.9#90&3#-1.025#90.5@T@Pair@2@trackName@");
+		batSingleplay bat = Arena.Build();
+		Arena.StartRound("Easy", 1);
+		Host.RunSeconds(10.2f);
+		for (int m = 1; m <= 10; m++)
+		{
+			Assert.True(Host.RunUntil(() => bat.balloonBlower.transform.localPosition.y == bat.baloonblowerY, 2));
+			Host.Tap("space");
+			Assert.True(Host.RunUntil(() => bat.guiGetReady.material.color.a > 0.1f, 20), "map " + m);
+			Host.Tap("space");
+			Host.Frame();
+		}
+		Assert.False(Arena.Menu.turnMenuOff);
+		Assert.Equal("1|1|0|0|0|0|0|0|0|0|", PlayerPrefs.GetString("_ul_rE"));
+		Assert.Equal("1|0|0|1|", PlayerPrefs.GetString("_ul_ms"));
+		Assert.Contains("unlockingSound", Host.Played);
 		Assert.Empty(Host.Exceptions);
 	}
 }
