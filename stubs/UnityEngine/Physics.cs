@@ -1,8 +1,9 @@
 /*
  * Stand-in for the Unity engine (not the engine itself): plain physics. Sphere colliders only; a
  * body that is not kinematic moves by its velocity each fixed step and forces change that velocity;
- * no gravity and no collision response. Overlaps send the collision and trigger messages, and a
- * click sends OnMouseDown/OnMouseUp to the collider under the mouse.
+ * no gravity; solid colliders stop where they touch, without bounce or friction. Overlaps send the
+ * collision and trigger messages, and a click sends OnMouseDown/OnMouseUp to the collider under the
+ * mouse.
  */
 using System;
 using System.Collections.Generic;
@@ -176,6 +177,7 @@ namespace UnityEngine
 					if (ignored.Contains(key) || a.gameObject == b.gameObject) continue;
 					now.Add(key);
 					(touching.Contains(key) ? stayed : entered).Add(new KeyValuePair<Collider, Collider>(a, b));
+					if (!a.isTrigger && !b.isTrigger) Separate(a, b, radius[i] + radius[j]);
 				}
 			foreach (KeyValuePair<Collider, Collider> p in entered) Contact(p.Key, p.Value, "Enter");
 			foreach (KeyValuePair<Collider, Collider> p in stayed) Contact(p.Key, p.Value, "Stay");
@@ -188,6 +190,28 @@ namespace UnityEngine
 				if (a && b && (a.isTrigger || b.isTrigger)) Contact(a, b, "Exit");
 			}
 			touching = now;
+		}
+
+		// Solid colliders don't pass through each other: a moving body is pushed back until the two just
+		// touch (halfway each when both move) and loses the speed it had toward the other.
+		static void Separate(Collider a, Collider b, float reach)
+		{
+			Rigidbody ra = a.rigidbody, rb = b.rigidbody;
+			bool ma = ra && !ra.isKinematic, mb = rb && !rb.isKinematic;
+			Vector3 d = b.transform.position - a.transform.position;
+			float dist = d.magnitude;
+			if (!ma && !mb || dist < 1e-6f) return;
+			Vector3 n = d / dist, push = n * ((reach - dist) * (ma && mb ? 0.5f : 1));
+			if (ma)
+			{
+				a.transform.position = a.transform.position - push;
+				ra.velocity = ra.velocity - n * Math.Max(0, Vector3.Dot(ra.velocity, n));
+			}
+			if (mb)
+			{
+				b.transform.position = b.transform.position + push;
+				rb.velocity = rb.velocity - n * Math.Min(0, Vector3.Dot(rb.velocity, n));
+			}
 		}
 
 		static void Contact(Collider a, Collider b, string phase)

@@ -91,6 +91,24 @@ public class ConquestTests
 	}
 
 	[Fact]
+	public void AShotStopsAtTheBallItMeetsAndTakesTheFreeSlotBeforeIt()
+	{
+		batSingleplay bat = Play("Easy", "&3#-1.9#92@T@Top@1@trackName@");
+		GameObject[] shots = new GameObject[2];
+		for (int k = 0; k < 2; k++)
+		{
+			Host.Tap("space");
+			Host.Frame();
+			shots[k] = bat.lastBalloon;
+			Assert.True(Host.RunUntil(() => shots[k].rigidbody.isKinematic, 3));
+			Host.RunSeconds(0.5f);
+		}
+		Assert.True(shots[0]);
+		Assert.Equal(Arena.Slot(0, -1), shots[0].transform.position);
+		Assert.Equal(Arena.Slot(0, -2), shots[1].transform.position);
+	}
+
+	[Fact]
 	public void EachMinuteTheLauncherFallsARingAndABallLeftOutsideItsOrbitEndsTheGame()
 	{
 		// A column from the core up to 7 units, inside the outer ring (7.5) but not the next (6.5).
