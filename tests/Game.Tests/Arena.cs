@@ -90,12 +90,15 @@ static class Arena
 		Bat.placers = placers;
 		Bat.coreScript = spin;
 		Bat.inputManager = Inputs;
+		// Inspector values: the menu opens on Conquest, and the clock divides by diff_multiplyer
+		// before a difficulty is chosen.
 		Bat.conquestModus = true;
 		Bat.diff_multiplyer = 2;
 		Bat.mapList = new List<string>();
 		Bat.myTree = new List<GameObject>();
 		Bat.colorsLeft = new bool[8];
 		Bat.baloonblowerY = 1;
+		Bat.dummieMaterials = Kinds.Select(k => new Material { name = k }).ToArray();
 		Bat.balloonBlower = Obj("balloonBlower", launcher);
 		Bat.balloonBlower.transform.localPosition = new Vector3(0, 1, 0.1f);
 		Look(Bat.balloonBlower, "water");
@@ -158,7 +161,6 @@ static class Arena
 
 	static void Hud()
 	{
-		Bat.dummieMaterials = Kinds.Select(k => new Material { name = k }).ToArray();
 		Bat.guiScore = Add<GUIText>("guiScore");
 		Bat.guiBonus = Add<GUIText>("guiBonus");
 		Bat.guiComplete = Add<GUIText>("guiComplete");
@@ -325,7 +327,7 @@ static class Arena
 		Host.Click(d.Rect.x + 10, d.Rect.y + 10);
 	}
 
-	// From the load menu: Conquest, a difficulty and a round, then START.
+	// From the load menu as it opens (on Conquest): a difficulty and a round, then START.
 	public static void StartRound(string difficulty, int round)
 	{
 		Host.Frames(2);

@@ -72,7 +72,8 @@ public class ConquestTests
 		Assert.Contains("pop_generic_v4", Host.Played);
 		Host.RunSeconds(1);
 		Assert.Equal(200, Arena.Score.playerScore); // 4 linked, 5 in the chain with the dropped one
-		Assert.Equal(4, Arena.Score.airMeter);
+		Assert.Equal("4X", Arena.Score.fullChainTextMesh.text);
+		Assert.Equal(16, Arena.Score.airMeterScript_.value); // 4 of the 25 an Easy meter needs
 
 		Assert.True(bat.guiComplete.enabled);
 		int bonus = (int)((100 - bat.tijd) * 500);
@@ -143,7 +144,7 @@ public class ConquestTests
 		Assert.Contains("fireBall", Host.Played);
 		Host.RunSeconds(0.2f);
 		Assert.Contains("startBell", Host.Played);
-		Assert.False(Arena.Bat.GetComponent<LauncherController>().isRunning);
+		Assert.False(bat.GetComponent<LauncherController>().isRunning);
 	}
 
 	[Fact]
