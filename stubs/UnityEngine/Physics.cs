@@ -1,9 +1,9 @@
 /*
  * Stand-in for the Unity engine (not the engine itself): plain physics. Sphere colliders only; a
  * body that is not kinematic moves by its velocity each fixed step and forces change that velocity;
- * no gravity; solid colliders stop where they touch, without bounce or friction. Overlaps send the
- * collision and trigger messages, and a click sends OnMouseDown/OnMouseUp to the collider under the
- * mouse.
+ * no gravity; a moving body stops where it touches a kinematic one, without bounce or friction.
+ * Overlaps send the collision and trigger messages, and a click sends OnMouseDown/OnMouseUp to the
+ * collider under the mouse.
  */
 using System;
 using System.Collections.Generic;
@@ -192,26 +192,23 @@ namespace UnityEngine
 			touching = now;
 		}
 
-		// Solid colliders don't pass through each other: a moving body is pushed back until the two just
-		// touch (halfway each when both move) and loses the speed it had toward the other.
+		// A moving body doesn't pass into a kinematic one: it is pushed back until the two just touch
+		// and loses the speed it had toward it (no bounce or friction).
 		static void Separate(Collider a, Collider b, float reach)
 		{
 			Rigidbody ra = a.rigidbody, rb = b.rigidbody;
-			bool ma = ra && !ra.isKinematic, mb = rb && !rb.isKinematic;
-			Vector3 d = b.transform.position - a.transform.position;
+			if (!ra || !rb || ra.isKinematic == rb.isKinematic) return;
+			if (ra.isKinematic)
+			{
+				Separate(b, a, reach);
+				return;
+			}
+			Vector3 d = a.transform.position - b.transform.position;
 			float dist = d.magnitude;
-			if (!ma && !mb || dist < 1e-6f) return;
-			Vector3 n = d / dist, push = n * ((reach - dist) * (ma && mb ? 0.5f : 1));
-			if (ma)
-			{
-				a.transform.position = a.transform.position - push;
-				ra.velocity = ra.velocity - n * Math.Max(0, Vector3.Dot(ra.velocity, n));
-			}
-			if (mb)
-			{
-				b.transform.position = b.transform.position + push;
-				rb.velocity = rb.velocity - n * Math.Min(0, Vector3.Dot(rb.velocity, n));
-			}
+			if (dist < 1e-6f) return;
+			Vector3 n = d / dist;
+			a.transform.position = a.transform.position + n * (reach - dist);
+			ra.velocity = ra.velocity - n * Math.Min(0, Vector3.Dot(ra.velocity, n));
 		}
 
 		static void Contact(Collider a, Collider b, string phase)

@@ -67,6 +67,7 @@ static class Arena
 
 		GameObject core = Obj("core", Core, null, "centerGlobe");
 		Body(core, 0.5f, false);
+		core.AddComponent<Rigidbody>().isKinematic = true;
 		CoreAnimator spin = core.AddComponent<CoreAnimator>();
 		spin.xRing = Obj("xRing", core); spin.yRing = Obj("yRing", core); spin.zRing = Obj("zRing", core); spin.coreSphere = Obj("coreSphere", core);
 
