@@ -43,5 +43,32 @@ public class SettingsTests
 		Host.ClickButton("BACK");
 		Assert.Equal("start", Application.loadedLevelName);
 		Assert.Empty(Host.Exceptions);
+
+		// A later run reads what was saved.
+		Host.Reset();
+		batSingleplay bat = Arena.Build();
+		Host.Frames(2);
+		Assert.Equal(3, bat.sensitivity);
+		Assert.Equal(0.4f, AudioController.Instance.mixer.getBusLevel("music"), 3);
+	}
+
+	[Fact]
+	public void AnUnknownBindingIsIgnoredAndEscapeLeavesTheConfigScene()
+	{
+		Stage.Fresh();
+		configMenu inputs = Inputs();
+		inputs.inputString[3] = "Nonsense";
+		inputs.menuOn = true;
+		Host.Frames(2);
+		Host.Hold("space");
+		Host.Frame();
+		Assert.True(inputs.isInput[2]);
+		Assert.False(inputs.isInput[3]);
+
+		Host.Tap("escape");
+		Host.Frame();
+		Assert.Equal("start", Application.loadedLevelName);
+		Assert.Equal(SoundContext.MAINMENU, AudioController.Instance.currentContext);
+		Assert.Empty(Host.Exceptions);
 	}
 }
