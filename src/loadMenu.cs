@@ -427,7 +427,7 @@ public class loadMenu : MonoBehaviour
 			GUI.Label(new Rect(xPlus + 80*widthMultiplyer,25*heightMultiplyer,400*widthMultiplyer,50*heightMultiplyer),selectedModus);
 			batScript.difficulty = -1;
 		}
-		if(toggleGameTypeBool[1] && batScript.mapList.Count > 0)
+		if(toggleGameTypeBool[1] && batScript.mapList.Count > 0 && !turnMenuOff)
 		{
 			
 			GUI.skin = introSkin;
