@@ -58,6 +58,9 @@ public class AtmosphereController : MonoBehaviour {
 	{
 		atmoState = (int)States.StandardMode;
 		
+		StopCoroutine("PulsateMidnightLights");
+		iTween.Stop(gameObject);
+		
 		//turn off tha lights
 		for(int i = 0; i < 3; i++)
 			scoreLightRig.GetComponentsInChildren<Light>()[i].intensity = 0;

@@ -264,6 +264,18 @@ public class iTween : MonoBehaviour
 		});
 	}
 
+	// Ends every tween running on the object, where it stands.
+	public static void Stop(GameObject target)
+	{
+		foreach (Component c in target.components.ToArray())
+		{
+			iTween tw = c as iTween;
+			if (tw == null || tw.finished) continue;
+			tw.finished = true;
+			Destroy(tw);
+		}
+	}
+
 	// ---- values ----
 
 	public static void ValueTo(GameObject target, Hashtable args)

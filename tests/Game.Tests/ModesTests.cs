@@ -182,4 +182,29 @@ public class MidnightTests
 		Assert.False(PlayerPrefs.HasKey("highscoreEasyRound1"));
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void ConquestTurnsTheAtmosphereToStandardLightsOffThickFogColourCycleSunsetAndRamp()
+	{
+		Stage.Fresh();
+		batSingleplay bat = Arena.Build();
+		AtmosphereController sky = GameObject.Find("Atmospherics").GetComponent<AtmosphereController>();
+		sky.fogColorA = new Color(1, 0, 0, 1);
+		sky.sunset = new Color(0, 0, 1, 1);
+		sky.fogDuration = 1;
+		sky.roundDuration = 10;
+		Host.RunSeconds(3);
+		Assert.Equal(0.025f, RenderSettings.fogDensity);
+		Arena.StartRound("Easy", 1);
+		Assert.True(bat.conquestLight.enabled);
+		Assert.False(bat.MMLight1.enabled);
+		Assert.Equal(0.1f, RenderSettings.fogDensity);
+		Assert.True(Host.RunUntil(() => RenderSettings.fogColor == sky.fogColorA, 2));
+		Host.RunSeconds(10);
+		Assert.All(Modes.ScoreLights(), l => Assert.Equal(0, l));
+		Assert.Equal(sky.sunset, GameObject.Find("MainLightContainer").GetComponent<Light>().color);
+		Assert.Equal(10, sky.intensity);
+		Assert.Equal(50, sky.particleEmitterColor.particleEmitter.maxEmission);
+		Assert.Empty(Host.Exceptions);
+	}
 }
