@@ -208,3 +208,73 @@ public class MidnightTests
 		Assert.Empty(Host.Exceptions);
 	}
 }
+
+// J12: the elemental specials.
+public class SpecialsTests
+{
+	// 28 water balls below the core, a fire spine above it holding one more water ball at its top.
+	static string WaterMap()
+	{
+		var balls = (from i in Enumerable.Range(-4, 9) from j in Enumerable.Range(-8, 17)
+			let d = (System.Math.Abs(i) + System.Math.Abs(j) + System.Math.Abs(i + j)) / 2
+			where d >= 1 && d <= 4 && i + 2 * j < 0 select (0, i, j)).ToList();
+		balls.AddRange(new[] { (1, 0, 1), (1, 0, 2), (0, 0, 3) });
+		return Modes.Map(balls.ToArray());
+	}
+
+	static batSingleplay PopTheWaterBelow(string difficulty)
+	{
+		Stage.Fresh();
+		File.WriteAllText(Path.Combine(Stage.Data, "resources", "demo", "Demo01_01.txt"), WaterMap());
+		batSingleplay bat = Arena.Build();
+		Arena.StartRound(difficulty, 1);
+		Host.RunSeconds(10.2f); // the first map's hints
+		Host.Tap("space");
+		Host.RunSeconds(3);
+		Assert.Equal(29, Arena.Score.waterMeter);
+		return bat;
+	}
+
+	static GameObject TopWater(batSingleplay bat) { return bat.balloonlist.Single(b => b && b.transform.position == Arena.Slot(0, 3)); }
+
+	[Fact]
+	public void AFullWaterMeterAndItsKeyFloodTheWaterBallsWithTheLightShow()
+	{
+		batSingleplay bat = PopTheWaterBelow("Easy");
+		SpecialMeter6000Controller meter = Arena.Score.waterMeterScript_;
+		GameObject top = TopWater(bat);
+		Assert.Equal(100, meter.value);
+		Assert.True(meter.highlight.active);
+		Assert.Contains("specialAvailable_event", Host.Played);
+		Assert.True(Host.IsPlaying("specialAvailable_loop_v3"));
+		Host.Tap("3"); // fire: its meter is empty
+		Host.RunSeconds(1);
+		Assert.True(top);
+
+		Host.Tap("4");
+		Light show = GameObject.Find("sceneLight").GetComponent<Light>();
+		Assert.True(Host.RunUntil(() => show.intensity == 1, 2));
+		Assert.False(top);
+		Assert.Contains("waterSpecial", Host.Played);
+		Assert.Equal(0, Arena.Score.waterMeter);
+		Assert.False(meter.highlight.active);
+		Host.RunSeconds(3);
+		Assert.Equal(0, show.intensity);
+		Assert.False(Host.IsPlaying("specialAvailable_loop_v3"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void OnNormalTheSameBallsLeaveTheMeterShortAndItsKeyDoesNothing()
+	{
+		batSingleplay bat = PopTheWaterBelow("Normal");
+		Assert.Equal(29 * 100 / 30f, Arena.Score.waterMeterScript_.value, 3);
+		Assert.False(Arena.Score.waterMeterScript_.highlight.active);
+		Assert.DoesNotContain("specialAvailable_event", Host.Played);
+		Host.Tap("4");
+		Host.RunSeconds(1);
+		Assert.True(TopWater(bat));
+		Assert.DoesNotContain("waterSpecial", Host.Played);
+		Assert.Empty(Host.Exceptions);
+	}
+}
