@@ -335,7 +335,6 @@ namespace UnityEngine
 			frameCount++;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			Input.BeginFrame();
 			HostingPage.Deliver();
 			RunStarts();
 			fixedAccumulator += deltaTime;

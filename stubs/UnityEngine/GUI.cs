@@ -27,7 +27,8 @@ namespace UnityEngine
 
 	public class GUIContent
 	{
-		public string text, tooltip;
+		public string text;
+		internal string tooltip;
 
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }

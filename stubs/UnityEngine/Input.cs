@@ -59,8 +59,6 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++) buttons[i] = buttonTapped[i] = previousButtons[i] = false;
 		}
 
-		internal static void BeginFrame() { }
-
 		internal static void EndFrame()
 		{
 			previous = new HashSet<KeyCode>(held);

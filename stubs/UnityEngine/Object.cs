@@ -286,7 +286,7 @@ namespace UnityEngine
 		public Transform root { get { return parentField == null ? this : parentField.root; } }
 
 		// Scale, rotate and move by each transform up the chain (an axis scaled to zero maps back to 0).
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 local = localPos + localRot * Vector3.Scale(localScl, p);
 			return parentField == null ? local : parentField.TransformPoint(local);
@@ -359,7 +359,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+		internal static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -148,7 +148,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60;
+		internal float fieldOfView = 60;
 		public RenderTexture targetTexture;
 
 		public static Camera main
