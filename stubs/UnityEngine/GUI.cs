@@ -270,13 +270,6 @@ namespace UnityEngine
 			groups.Push(new Group { area = area, horizontal = horizontal });
 		}
 
-		internal static int Depth { get { return groups.Count; } }
-
-		internal static void PopTo(int depth)
-		{
-			while (groups.Count > depth) groups.Pop();
-		}
-
 		internal static void EndGroup()
 		{
 			Group g = groups.Pop();

@@ -197,7 +197,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		internal bool playing;
 
 		public AnimationState this[string name]
 		{
@@ -209,8 +208,8 @@ namespace UnityEngine
 			}
 		}
 
-		public bool Play() { playing = true; return true; }
-		public void Stop() { playing = false; }
+		public bool Play() { return true; }
+		public void Stop() { }
 		public void Rewind() { }
 	}
 
