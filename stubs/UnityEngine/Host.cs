@@ -153,7 +153,6 @@ namespace UnityEngine.StandIn
 		public static IList<Network.Sent> Rpcs { get { return Network.sent; } }
 
 		public static void StartServer() { Network.Broadcast("OnServerInitialized", null); }
-		public static void ConnectToServer() { Network.Broadcast("OnConnectedToServer", null); }
 		public static void Disconnect() { Network.Broadcast("OnDisconnectedFromServer", NetworkDisconnection.Disconnected); }
 
 		// Delivers an RPC to the scripts of another object, as it would arrive on the other player.
