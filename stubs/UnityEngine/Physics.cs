@@ -80,8 +80,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		static readonly HashSet<long> ignored = new HashSet<long>();
-		static HashSet<long> touching = new HashSet<long>();
-		static readonly Dictionary<int, Collider> byId = new Dictionary<int, Collider>();
+		static Dictionary<long, KeyValuePair<Collider, Collider>> touching = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 		static GameObject pressed;
 
 		internal static void Reset()
@@ -155,10 +154,8 @@ namespace UnityEngine
 						joint.connectedBody.AddForce(pull * joint.spring - joint.connectedBody.velocity * joint.damper);
 				}
 			}
-			HashSet<long> now = new HashSet<long>();
+			Dictionary<long, KeyValuePair<Collider, Collider>> now = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 			List<KeyValuePair<Collider, Collider>> entered = new List<KeyValuePair<Collider, Collider>>(), stayed = new List<KeyValuePair<Collider, Collider>>();
-			byId.Clear();
-			foreach (Collider c in all) byId[c.GetHashCode()] = c;
 			Vector3[] at = new Vector3[all.Count];
 			float[] radius = new float[all.Count];
 			bool[] bodied = new bool[all.Count];
@@ -175,19 +172,17 @@ namespace UnityEngine
 					Collider a = all[i], b = all[j];
 					long key = Key(a, b);
 					if (ignored.Contains(key) || a.gameObject == b.gameObject) continue;
-					now.Add(key);
-					(touching.Contains(key) ? stayed : entered).Add(new KeyValuePair<Collider, Collider>(a, b));
+					now[key] = new KeyValuePair<Collider, Collider>(a, b);
+					(touching.ContainsKey(key) ? stayed : entered).Add(now[key]);
 					if (!a.isTrigger && !b.isTrigger) Separate(a, b, radius[i] + radius[j]);
 				}
 			foreach (KeyValuePair<Collider, Collider> p in entered) Contact(p.Key, p.Value, "Enter");
 			foreach (KeyValuePair<Collider, Collider> p in stayed) Contact(p.Key, p.Value, "Stay");
-			foreach (long key in touching)
+			HashSet<Collider> live = new HashSet<Collider>(all);
+			foreach (KeyValuePair<long, KeyValuePair<Collider, Collider>> p in touching)
 			{
-				if (now.Contains(key)) continue;
-				Collider a, b;
-				byId.TryGetValue((int)(key >> 32), out a);
-				byId.TryGetValue((int)key, out b);
-				if (a && b && (a.isTrigger || b.isTrigger)) Contact(a, b, "Exit");
+				Collider a = p.Value.Key, b = p.Value.Value;
+				if (!now.ContainsKey(p.Key) && live.Contains(a) && live.Contains(b) && (a.isTrigger || b.isTrigger)) Contact(a, b, "Exit");
 			}
 			touching = now;
 		}
