@@ -70,7 +70,8 @@ namespace UnityEngine.StandIn
 
 		public static void RunSeconds(float seconds) { Frames((int)Math.Ceiling(seconds / FrameTime)); }
 
-		// Runs frames until the condition holds; false if it did not within the given game seconds.
+		// Runs frames until the condition holds. Past the given game seconds it goes on, slowly, while
+		// outside work (a download) may still end it, and gives up (false) once as long has passed in real time (10 s at least).
 		public static bool RunUntil(Func<bool> condition, float maxSeconds)
 		{
 			DateTime deadline = DateTime.UtcNow.AddSeconds(Math.Max(10, maxSeconds));
