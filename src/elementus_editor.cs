@@ -297,7 +297,7 @@ public class elementus_editor : MonoBehaviour {
 			if (GUILayout.Button(bi.Name)) {	
 				selectedFile = bi;				
 				editfilename = selectedFile.Name;
-				string dat_map = editfilename.Replace("elementus", "dat");
+				string dat_map = editfilename.Replace("txt", "png");
 				StartCoroutine("ScreenShotThumb", dat_map);
 				getMapInfo(bi.Name);
 			}
@@ -364,7 +364,7 @@ public class elementus_editor : MonoBehaviour {
 				GUI.FocusControl("f");
 				selectedFile = bi;				
 				editfilename = selectedFile.Name;
-				string renameMap = editfilename.Replace("elementus", "dat");
+				string renameMap = editfilename.Replace("txt", "png");
 				StartCoroutine("ScreenShotThumb", renameMap);
 				getMapInfo(bi.Name);
 			}
@@ -481,6 +481,7 @@ public class elementus_editor : MonoBehaviour {
 		tex.ReadPixels(screenShotCamera.pixelRect, 0, 0);
 		tex.Apply();					
 		byte[] bytes = tex.EncodeToPNG();
+		File.WriteAllBytes(Application.dataPath + "/resources/demo/" + screenshotname, bytes);
 		Destroy(tex);		
 		#endif
 		yield return new WaitForSeconds (0.00001f);

@@ -202,6 +202,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient();
 		readonly Task<byte[]> request;
+		readonly int madeInFrame = Engine.frameCount;
 		string failure;
 
 		public WWW(string url) : this(url, null) { }
@@ -235,7 +236,8 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
+		// As in the engine, not done before a frame has passed since it was made.
+		public bool isDone { get { return request.IsCompleted && Engine.frameCount > madeInFrame; } }
 		public string error { get { return isDone ? failure : null; } }
 		public byte[] bytes { get { return isDone ? request.Result : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }

@@ -11,20 +11,23 @@ public class EditorTests
 	static readonly Vector3 SlotA = new Vector3(-1.5f, 0.5f, 2), SlotB = new Vector3(1, 0.5f, 2);
 
 	readonly Camera main, shot;
+	readonly elementus_editor editor;
 	readonly int shots;
 
-	// The editor scene: two slots naming ball prefabs 0 (water) and 1 (fire); runs until the
-	// start-up screenshots are taken, counting them (each hides the editor's GUI for a frame).
+	// The editor scene over a demo folder without pictures: two slots naming ball prefabs 0 (water)
+	// and 1 (fire); runs until the start-up screenshots are taken, counting them (each hides the
+	// editor's GUI for a frame).
 	public EditorTests()
 	{
 		Stage.Fresh();
+		foreach (string png in Directory.GetFiles(Path.GetDirectoryName(Demo("x")), "*.png")) File.Delete(png);
 		main = Stage.MainCamera();
 		GameObject shotCamera = new GameObject("screenshot camera");
 		shotCamera.tag = "MainCamera";
 		shot = shotCamera.AddComponent<Camera>();
 		shot.enabled = false;
-		shot.targetTexture = new RenderTexture { width = 256, height = 256 };
-		elementus_editor editor = new GameObject("editor").AddComponent<elementus_editor>();
+		shot.targetTexture = new RenderTexture { width = 200, height = 120 };
+		editor = new GameObject("editor").AddComponent<elementus_editor>();
 		editor.balloonsArray = new[] { Ball("0", "ball-water"), Ball("1", "ball-fire") };
 		editor.balloonlist = new System.Collections.Generic.List<GameObject>();
 		editor.centerPoint = new GameObject("center");
@@ -73,10 +76,24 @@ public class EditorTests
 	static string Demo(string file) { return Path.Combine(Stage.Data, "resources", "demo", file); }
 	static string FirstLine(string file) { return File.ReadAllLines(Demo(file))[0]; }
 
+	// The width and height a PNG file's header gives.
+	static string PngSize(string file)
+	{
+		byte[] d = File.ReadAllBytes(Demo(file));
+		return (d[18] << 8 | d[19]) + "x" + (d[22] << 8 | d[23]);
+	}
+
+	Texture2D Thumb()
+	{
+		return (Texture2D)typeof(elementus_editor).GetField("mapScreenShot", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(editor);
+	}
+
 	[Fact]
 	public void PlacedBallsAreSavedUnderANewNameClearedLoadedBackAndTested()
 	{
-		Assert.Equal(Directory.GetFiles(Path.GetDirectoryName(Demo("x")), "*.txt").Length, shots);
+		string[] maps = Directory.GetFiles(Path.GetDirectoryName(Demo("x")), "*.txt");
+		Assert.Equal(maps.Length, shots);
+		foreach (string map in maps) Assert.Equal("200x120", PngSize(Path.ChangeExtension(Path.GetFileName(map), "png")));
 		Assert.True(main.enabled && !shot.enabled);
 		Host.Type("My Map", "Ring Test");
 		Host.Frame();
@@ -88,6 +105,8 @@ public class EditorTests
 		Host.Type("Demo01_01.txt", "mymap");
 		Press("save");
 		Assert.Equal("&0#-1.5#0.5&1#1#0.5@Sample Author@Ring Test@2@trackName@", FirstLine("mymap.txt"));
+		Host.RunSeconds(0.2f);
+		Assert.Equal("200x120", PngSize("mymap.png"));
 
 		Press("Clear Map");
 		Assert.Empty(Balls("ball-water"));
@@ -95,6 +114,9 @@ public class EditorTests
 
 		Press("Load Map");
 		Press("mymap.txt");
+		Host.Frame();
+		Assert.Equal(200, Thumb().width);
+		Assert.Equal(120, Thumb().height);
 		Assert.NotNull(Host.FindDrawn("Label", "Author: Sample Author"));
 		Assert.NotNull(Host.FindDrawn("Label", "Mapname: Ring Test"));
 		Assert.NotNull(Host.FindDrawn("Label", "Spheres: 2"));
