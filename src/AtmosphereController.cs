@@ -78,6 +78,9 @@ public class AtmosphereController : MonoBehaviour {
 	{
 		atmoState = (int)States.MidnightMode;
 		
+		StopCoroutine("AdjustFog");
+		iTween.Stop(gameObject);
+		
 		//start tha lights! woot!
 		for(int i =0; i < 3; i++)
 			scoreLightRig.GetComponentsInChildren<Light>()[i].intensity = 1;

@@ -678,6 +678,10 @@ public class batSingleplay : MonoBehaviour
             AtmosphereController sky = GameObject.Find("Atmospherics").GetComponent<AtmosphereController>();
             sky.InitiateStandardMode();
         }
+        else
+        {
+            GameObject.Find("Atmospherics").GetComponent<AtmosphereController>().InitiateMidnightMode();
+        }
         achievementArray.Clear();
         achievementBool = false;
         if (breakusOutusModus)
@@ -918,6 +922,7 @@ public class batSingleplay : MonoBehaviour
                 turbo = 1;
             }
 
+            horizontal2 = 0;
             if (horizontal == 0)
             {
                 horizontal2 = Input.GetAxis("MouseLeft");
@@ -1915,7 +1920,7 @@ public class batSingleplay : MonoBehaviour
         {
             if (balloonlist[i])
             {
-                if (!myTree.Contains(balloonlist[i]) && balloonlist[i].rigidbody.isKinematic && !fallingDown && !about2DestroyList.Contains(balloonlist[i]))
+                if (!myTree.Contains(balloonlist[i]) && balloonlist[i].rigidbody.isKinematic && !fallingDown && !about2DestroyList.Contains(balloonlist[i]) && !DestroyLinkList.Contains(balloonlist[i]))
                 {
                     about2DestroyList.Add(balloonlist[i]);
                 }

@@ -702,7 +702,8 @@ public class breakoutBat : MonoBehaviour {
         if (connectedAsClient || connectedAsServer) {
             if (Application.loadedLevelName != "lvl-infinity")
             {
-                while (true)
+                bool anyColorLeft = System.Array.IndexOf(colorsLeft, true, 0, 7) >= 0;
+                while (anyColorLeft)
                 {
                     rand = Random.Range(0, balloonsArray.Length);
 

@@ -92,6 +92,18 @@ public class ConquestTests
 	}
 
 	[Fact]
+	public void AMouseTurnIsNotCarriedIntoAKeyTurn()
+	{
+		batSingleplay bat = Play("Easy", AirAndBlack);
+		Host.SetAxis("MouseLeft", 0.1f);
+		Host.Frame();
+		Host.SetAxis("MouseLeft", 0);
+		float before = Angle(bat.gameObject);
+		Turn("right", 10);
+		Assert.InRange(Angle(bat.gameObject) - before, 15, 40);
+	}
+
+	[Fact]
 	public void AShotStopsAtTheBallItMeetsAndTakesTheFreeSlotBeforeIt()
 	{
 		batSingleplay bat = Play("Easy", "&3#-1.9#92@T@Top@1@trackName@");
@@ -107,6 +119,19 @@ public class ConquestTests
 		Assert.True(shots[0]);
 		Assert.Equal(Arena.Slot(0, -1), shots[0].transform.position);
 		Assert.Equal(Arena.Slot(0, -2), shots[1].transform.position);
+	}
+
+	[Fact]
+	public void ABallThatPopsIsCountedOnceThoughTheBallBetweenItAndTheCorePopsFirst()
+	{
+		// Two air balls in a column under the core; the shot makes three, an air ball above stays.
+		batSingleplay bat = Play("Easy", "&3#-1.9#90&3#-1.9#89&3#-1.9#92@T@Column@3@trackName@");
+		Host.Tap("space");
+		Host.Frame();
+		Host.RunSeconds(3);
+		Assert.Single(bat.balloonlist);
+		Assert.Equal(90, Arena.Score.playerScore);
+		Assert.Equal(3, HostingPage.Calls.Count(c => (string)c.Value[0] == "ballsDestroyed"));
 	}
 
 	[Fact]

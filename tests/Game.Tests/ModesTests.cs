@@ -184,12 +184,14 @@ public class MidnightTests
 	}
 
 	[Fact]
-	public void ConquestTurnsTheAtmosphereToStandardLightsOffThickFogColourCycleSunsetAndRamp()
+	public void ConquestTurnsTheAtmosphereToStandardLightsOffThickFogColourCycleSunsetAndRampAndMidnightMadnessTurnsItBack()
 	{
 		Stage.Fresh();
+		PlayerPrefs.SetString("_ul_ms", "1|1|1|1|");
 		batSingleplay bat = Arena.Build();
 		AtmosphereController sky = GameObject.Find("Atmospherics").GetComponent<AtmosphereController>();
 		sky.fogColorA = new Color(1, 0, 0, 1);
+		sky.fogColorB = new Color(0, 1, 0, 1);
 		sky.sunset = new Color(0, 0, 1, 1);
 		sky.fogDuration = 1;
 		sky.roundDuration = 10;
@@ -205,6 +207,23 @@ public class MidnightTests
 		Assert.Equal(sky.sunset, GameObject.Find("MainLightContainer").GetComponent<Light>().color);
 		Assert.Equal(10, sky.intensity);
 		Assert.Equal(50, sky.particleEmitterColor.particleEmitter.maxEmission);
+
+		// Midnight Madness next, in the same scene: its own atmosphere, the fog cycle stopped.
+		Host.Tap("escape");
+		Host.Frames(2);
+		Arena.Click(Arena.Exit);
+		Host.Frames(2);
+		Host.ClickButton("Modus");
+		Host.ClickButton("Easy");
+		Modes.Entry(3);
+		Modes.Entry(0);
+		Host.ClickButton("START");
+		Assert.True(bat.MidnightMadnessModus);
+		Assert.Equal(0.025f, RenderSettings.fogDensity);
+		Color fog = RenderSettings.fogColor;
+		Host.RunSeconds(3);
+		Assert.Equal(fog, RenderSettings.fogColor);
+		Assert.All(Modes.ScoreLights(), l => Assert.True(l > 0));
 		Assert.Empty(Host.Exceptions);
 	}
 }

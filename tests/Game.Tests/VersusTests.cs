@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -194,6 +195,18 @@ public class VersusTests
 		bat.mapList.Add("versus01.txt");
 		Host.StartServer();
 		Assert.Equal(6, (int)bat.balloonlist.Count);
+	}
+
+	[Theory]
+	[MemberData(nameof(Launchers))]
+	public void AClientWithNoBallsLeftShootsWithoutHanging(Type type)
+	{
+		Scene();
+		dynamic client = Launcher(type, "Untagged");
+		client.gameObject.SendMessage("OnConnectedToServer");
+		Host.RunSeconds(1);
+		Assert.True(Task.Run(() => { Host.Tap("space"); Host.Frame(); }).Wait(5000));
+		Assert.Empty(Host.Exceptions);
 	}
 
 	[Theory]
