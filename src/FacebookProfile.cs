@@ -313,32 +313,37 @@ public class FacebookProfile : MonoBehaviour
 	public delegate void PostToWallCallback(string error);
 	
 	/// <summary>
-	/// Builds the form body field by field. Only link, picture and privacy are URI-escaped;
-	/// message, name, caption, description and action are appended as given.
+	/// Builds the form body field by field, each value escaped as form data; a text left unset goes
+	/// as an empty value.
 	/// </summary>
 	private StringBuilder BuildWallPostFormString(WallPost post)
 	{
 		StringBuilder sb = new StringBuilder();
 		
-		sb.AppendFormat("access_token={0}", accessToken);
+		sb.AppendFormat("access_token={0}", FormValue(accessToken));
 		
-		sb.AppendFormat("&message={0}", post.Message);
+		sb.AppendFormat("&message={0}", FormValue(post.Message));
 		
-		sb.AppendFormat("&link={0}", Uri.EscapeUriString(post.LinkUrl));
+		sb.AppendFormat("&link={0}", Uri.EscapeDataString(post.LinkUrl));
 		
-		sb.AppendFormat("&picture={0}", Uri.EscapeUriString(post.PictureUrl));
+		sb.AppendFormat("&picture={0}", Uri.EscapeDataString(post.PictureUrl));
 		
-		sb.AppendFormat("&name={0}", post.Name);
+		sb.AppendFormat("&name={0}", FormValue(post.Name));
 		
-		sb.AppendFormat("&caption={0}", post.Caption);
+		sb.AppendFormat("&caption={0}", FormValue(post.Caption));
 		
-		sb.AppendFormat("&description={0}", post.Description);
+		sb.AppendFormat("&description={0}", FormValue(post.Description));
 		
 		AppendPrivacySettings(post, sb);
 		
 		AppendActions(post, sb);
 		
 		return sb;
+	}
+	
+	private static string FormValue(string value)
+	{
+		return Uri.EscapeDataString(value ?? string.Empty);
 	}
 		
 	/// <summary>
@@ -349,12 +354,12 @@ public class FacebookProfile : MonoBehaviour
 	{
 		if(post.Privacy == WallPostPrivacy.Custom)
 		{
-			sb.AppendFormat("&privacy={0}", Uri.EscapeUriString(
+			sb.AppendFormat("&privacy={0}", Uri.EscapeDataString(
 					@"{""value"": ""CUSTOM"", ""friends"": """ + CustomPrivacyEnumToString(post.CustomPrivacy) + @"""}"));
 		}
 		else
 		{
-			sb.AppendFormat("&privacy={0}", Uri.EscapeUriString(@"{""value"": """ + PrivacyEnumToString(post.Privacy) + @"""}"));
+			sb.AppendFormat("&privacy={0}", Uri.EscapeDataString(@"{""value"": """ + PrivacyEnumToString(post.Privacy) + @"""}"));
 		}
 	}
 	
@@ -411,7 +416,7 @@ public class FacebookProfile : MonoBehaviour
 		{
 			string actions = "{\"name\": \"" + post.Action.Name + "\", \"link\": \"" + post.Action.LinkUrl + "\"}";		
 			
-			sb.AppendFormat("&actions={0}", actions);
+			sb.AppendFormat("&actions={0}", Uri.EscapeDataString(actions));
 		}
 	}	
 }

@@ -3,8 +3,8 @@
  * bound to each control (inputString, engine key names) into isInput (held) and isInputDown (pressed
  * this frame): 0 and 1 turn the launcher, 2 shoots and proceeds, 3 is turbo, 4 to 7 fire the earth,
  * air, fire and water specials. While menuOn (the config scene) or settingsMenuOn (the pause menu)
- * it shows the settings: a control is rebound to the next key pressed, and the sensitivities and
- * volumes are saved to PlayerPrefs, where batSingleplay, bat and AudioMixer read them.
+ * it shows the settings: a control is rebound to the next key pressed, and the bindings, sensitivities
+ * and volumes are saved to PlayerPrefs, where configMenu, batSingleplay, bat and AudioMixer read them.
  */
 using System;
 using UnityEngine;
@@ -29,6 +29,10 @@ public class configMenu : MonoBehaviour
 	void Start()
 	{
 		ac = AudioController.Instance;
+		for(int i = 0; i < inputString.Length; i++)
+		{
+			inputString[i] = PlayerPrefs.HasKey("inputString" + i) ? PlayerPrefs.GetString("inputString" + i) : inputString[i];
+		}
 	}
 	
 	void Update()
@@ -59,6 +63,7 @@ public class configMenu : MonoBehaviour
 				if(key != KeyCode.None && Input.GetKeyDown(key))
 				{
 					inputString[waitingForKey] = key.ToString();
+					PlayerPrefs.SetString("inputString" + waitingForKey, inputString[waitingForKey]);
 					waitingForKey = -1;
 					return;
 				}

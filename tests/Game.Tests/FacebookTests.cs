@@ -94,6 +94,13 @@ public class FacebookTests : IDisposable
 		Assert.Equal(@"{""name"": ""Custom Link"", ""link"": ""http://www.google.ca""}", post.Fields["actions"]);
 		Assert.All(shown, text => Assert.Matches("^Waiting for Facebook login...$|^((True|False){4})$", text));
 		Assert.Equal("TrueTrueTrueTrue", script.debugText);
+
+		// Every field reaches the feed whole, whatever its characters.
+		manager.facebookProfile.PostToWall(new WallPost { Message = "Rematch tonight: Grace & Alan, best of 2+1", LinkUrl = "http://play.example.net/versus?map=ridge&seat=2", PictureUrl = "http://play.example.net/p.png" }, error => { });
+		Assert.True(Run(() => graph.Posts.Count == 2));
+		Assert.Equal("Rematch tonight: Grace & Alan, best of 2+1", graph.Posts[1].Fields["message"]);
+		Assert.Equal("http://play.example.net/versus?map=ridge&seat=2", graph.Posts[1].Fields["link"]);
+		Assert.False(graph.Posts[1].Fields.ContainsKey("seat"));
 		Assert.Empty(Host.Exceptions);
 	}
 

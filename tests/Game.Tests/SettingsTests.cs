@@ -49,6 +49,7 @@ public class SettingsTests
 		batSingleplay bat = Arena.Build();
 		Host.Frames(2);
 		Assert.Equal(3, bat.sensitivity);
+		Assert.Equal(new[] { "LeftArrow", "RightArrow", "F" }, Arena.Inputs.inputString[..3]);
 		Assert.Equal(0.4f, AudioController.Instance.mixer.getBusLevel("music"), 3);
 	}
 
