@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -205,7 +204,9 @@ public class VersusTests
 		dynamic client = Launcher(type, "Untagged");
 		client.gameObject.SendMessage("OnConnectedToServer");
 		Host.RunSeconds(1);
-		Assert.True(Task.Run(() => { Host.Tap("space"); Host.Frame(); }).Wait(5000));
+		System.Threading.Thread shot = new System.Threading.Thread(() => { Host.Tap("space"); Host.Frame(); }) { IsBackground = true };
+		shot.Start();
+		Assert.True(shot.Join(5000));
 		Assert.Empty(Host.Exceptions);
 	}
 
