@@ -673,14 +673,14 @@ public class batSingleplay : MonoBehaviour
     {
         helperBool = false;
         helperTimer = Time.time;
+        AtmosphereController sky = GameObject.Find("Atmospherics").GetComponent<AtmosphereController>();
         if (!MidnightMadnessModus)
         {
-            AtmosphereController sky = GameObject.Find("Atmospherics").GetComponent<AtmosphereController>();
             sky.InitiateStandardMode();
         }
         else
         {
-            GameObject.Find("Atmospherics").GetComponent<AtmosphereController>().InitiateMidnightMode();
+            sky.InitiateMidnightMode();
         }
         achievementArray.Clear();
         achievementBool = false;
