@@ -237,11 +237,16 @@ public class FacebookProfile : MonoBehaviour
 				
 				JsonData data = JsonMapper.ToObject(www.text);
 				
-				// Each top-level value of the reply is read as an array of entries with id and
-				// name; {"data": [{"id": "5", "name": "A"}]} gives one friend with ID "5".
+				// Each top-level array of the reply is read as entries with id and name;
+				// {"data": [{"id": "5", "name": "A"}], "paging": {...}} gives one friend with ID "5".
 				foreach(DictionaryEntry entry in (IDictionary)data)
 				{
 					JsonData array = (JsonData)entry.Value;
+					
+					if(!array.IsArray)
+					{
+						continue;
+					}
 					
 					for(int i = 0; i < array.Count; i++)
 					{
@@ -408,15 +413,21 @@ public class FacebookProfile : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Appends actions only when an action is set, as one JSON object built from its name and link.
+	/// Appends actions only when an action is set, as one JSON object built from its name and link,
+	/// each a JSON string with its quotes and backslashes escaped.
 	/// </summary>
 	private void AppendActions(WallPost post, StringBuilder sb)
 	{
 		if(post.Action != null)
 		{
-			string actions = "{\"name\": \"" + post.Action.Name + "\", \"link\": \"" + post.Action.LinkUrl + "\"}";		
+			string actions = "{\"name\": \"" + JsonText(post.Action.Name) + "\", \"link\": \"" + JsonText(post.Action.LinkUrl) + "\"}";		
 			
 			sb.AppendFormat("&actions={0}", Uri.EscapeDataString(actions));
 		}
 	}	
+	
+	private static string JsonText(string value)
+	{
+		return (value ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"");
+	}
 }

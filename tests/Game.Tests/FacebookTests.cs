@@ -96,10 +96,13 @@ public class FacebookTests : IDisposable
 		Assert.Equal("TrueTrueTrueTrue", script.debugText);
 
 		// Every field reaches the feed whole, whatever its characters.
-		manager.facebookProfile.PostToWall(new WallPost { Message = "Rematch tonight: Grace & Alan, best of 2+1", LinkUrl = "http://play.example.net/versus?map=ridge&seat=2", PictureUrl = "http://play.example.net/p.png" }, error => { });
+		manager.facebookProfile.PostToWall(new WallPost { Message = "Rematch tonight: Grace & Alan, best of 2+1", LinkUrl = "http://play.example.net/versus?map=ridge&seat=2", PictureUrl = "http://play.example.net/p.png",
+			Action = new WallPostAction { Name = "Play \"Ridge\"", LinkUrl = "http://play.example.net/versus?map=ridge&seat=2" } }, error => { });
 		Assert.True(Run(() => graph.Posts.Count == 2));
 		Assert.Equal("Rematch tonight: Grace & Alan, best of 2+1", graph.Posts[1].Fields["message"]);
 		Assert.Equal("http://play.example.net/versus?map=ridge&seat=2", graph.Posts[1].Fields["link"]);
+		LitJson.JsonData action = LitJson.JsonMapper.ToObject(graph.Posts[1].Fields["actions"]);
+		Assert.Equal("Play \"Ridge\"|http://play.example.net/versus?map=ridge&seat=2", action["name"] + "|" + action["link"]);
 		Assert.False(graph.Posts[1].Fields.ContainsKey("seat"));
 		Assert.Empty(Host.Exceptions);
 	}
