@@ -308,7 +308,7 @@ public class elementus_editor : MonoBehaviour {
 		GUILayout.EndScrollView();
 		GUILayout.EndHorizontal();	
 		
-		if (GUILayout.Button("Load") ) {
+		if (GUILayout.Button("Load") && selectedFile != null) {
 			if (!mapEdited) {
 				loadMapBool = false;
 				getfiles = false;
@@ -378,7 +378,7 @@ public class elementus_editor : MonoBehaviour {
 				confirmString = "File exists - Overwrite ?";
 				confirmBox = 0; //ask about overwrite
 			} 
-			if (!System.IO.File.Exists(Application.dataPath + "/resources/demo/" + editfilename) && editfilename != "enter your mapname to save") {		
+			if (!System.IO.File.Exists(Application.dataPath + "/resources/demo/" + editfilename) && !System.IO.File.Exists(Application.dataPath + "/resources/demo/" + editfilename + ".txt") && editfilename != "enter your mapname to save") {		
 				if (!editfilename.Contains(".txt")) {
 					editfilename += ".txt";
 				}
@@ -442,10 +442,12 @@ public class elementus_editor : MonoBehaviour {
 				clearMapBool = false;				
 			}
 			if (testMapBool) {
-				saveLevelMap("editor map");
+				saveLevelMap("editor map.elementus");
 				if (balloonlist.Count > 0) {
 					Application.LoadLevel("lvl1");
 				}
+				confirmBox = -1;
+				testMapBool = false;
 			}
 			if (exitBool) {
 				Application.LoadLevel("start");
@@ -613,7 +615,7 @@ public class elementus_editor : MonoBehaviour {
 
 		string[] lines_divider;
 		lines_divider = lines.Split('@');
-		Author = lines_divider[1];
+		Author = lines_divider.Length > 1 ? lines_divider[1] : string.Empty;
 		if ( lines_divider.Length < 5 ) {
 			temp_mapFullname = "old map without name";
 			mapSphereAmount = -1;

@@ -168,6 +168,51 @@ public class EditorTests
 		Assert.Equal("start", Application.loadedLevelName);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void LoadWithoutAChoiceDoesNothingAndAConfirmedTestSavesTheMapItLoads()
+	{
+		Press("Load Map");
+		Press("Load");
+		Assert.NotNull(Host.FindDrawn("Window", "Load Map"));
+		Press("cancel");
+		Place(SlotA);
+		Press("Load Map");
+		Press("Load");
+		Assert.Null(Host.FindDrawn("Window", "Not saved yet. Are you sure ?"));
+		Press("cancel");
+
+		Press("Test Map");
+		Press("  Yes  ");
+		Assert.StartsWith("&0#-1.5#0.5@", FirstLine("editor map.txt"));
+		Assert.Equal("lvl1", Application.loadedLevelName);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AnExistingNameWithoutItsExtensionAsksBeforeOverwritingAndAnEmptyTestFreesTheButtons()
+	{
+		string old = FirstLine("Demo01_02.txt");
+		Place(SlotA);
+		Press("Save Map");
+		Press("Demo01_01.txt");
+		Host.Type("Demo01_01.txt", "Demo01_02");
+		Press("save");
+		Assert.NotNull(Host.FindDrawn("Window", "File exists - Overwrite ?"));
+		Assert.Equal(old, FirstLine("Demo01_02.txt"));
+		Press("  Yes  ");
+		Assert.StartsWith("&0#-1.5#0.5@", FirstLine("Demo01_02.txt"));
+		Host.RunSeconds(0.2f);
+
+		Place(SlotB);
+		Press("Clear Map");
+		Press("  Yes  ");
+		Press("Test Map");
+		Press("  Yes  ");
+		Press("Load Map");
+		Assert.NotNull(Host.FindDrawn("Window", "Load Map"));
+		Assert.Empty(Host.Exceptions);
+	}
 }
 
 // J16: ball_editor, the globule the editor places.
