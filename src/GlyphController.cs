@@ -89,12 +89,12 @@ public class GlyphController : MonoBehaviour {
 	
 	public void TargetByTierAtIndex (int tierIndex, int glyphIndex) {
 		int localIndex = 0;
-		// The target is toggled and every other glyph in the tier that is on is cancelled. An
-		// index at or past the tier's size only cancels.
+		// The target is toggled on unless it is already on, and every other glyph in the tier
+		// that is on is cancelled. An index at or past the tier's size only cancels.
 		foreach (GameObject go in glyphs) {
 			if (go.GetComponent<Glyph>().tierIndex == tierIndex) {
 				if (localIndex == glyphIndex) {
-					go.GetComponent<Glyph>().Toggle();
+					if (!go.GetComponent<Glyph>().state) go.GetComponent<Glyph>().Toggle();
 				} else {
 					if (go.GetComponent<Glyph>().state) {
 						go.GetComponent<Glyph>().Cancel();

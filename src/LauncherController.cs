@@ -115,8 +115,9 @@ public class LauncherController : MonoBehaviour {
 	
 	
 	IEnumerator Beep () {
-		// Runs only while secondsToGo is 0–3, so a Beep started at 10 exits at once. The tick
-		// plays at 3, 2 and 1, and the auto-fire sound at 0.
+		// Waits while secondsToGo is above 3, then runs while it is 0–3. The tick plays at 3, 2
+		// and 1, and the auto-fire sound at 0.
+		while (secondsToGo > 3) yield return null;
 		while (secondsToGo > -1 && secondsToGo < 4) {
 			if (secondsToGo == 0) {
 				ac.sfx["launcher_autoFire"].Play();

@@ -42,6 +42,7 @@ public class SpecialMeter6000Controller : MonoBehaviour {
 		sparkles_minEmission = sparkles.minEmission;
 		sparkles_maxEmission = sparkles.maxEmission;
 		sparkles_localVelocity = sparkles.localVelocity;
+		fullEffect = baseColor;
 
 		filling.transform.localScale = new Vector3(1, 1, 0);
 	}

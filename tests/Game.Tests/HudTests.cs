@@ -248,6 +248,43 @@ public class HudTests : IDisposable
 		Assert.True(Glyph(gc, 1).state);
 		Assert.False(Glyph(gc, 3).state);
 		Assert.Equal("glyphA (Instance)", gc.glyphs[3].renderer.material.name);
+
+		gc.TargetByTierAtDegree(1, 95); // still glyph 1: it stays lit
+		Host.RunSeconds(1.3f);
+		Assert.True(Glyph(gc, 1).state);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AShotClockBlinkedFromAboveThreeStillTicksItsLastSeconds()
+	{
+		Scene();
+		LauncherController lc = Launcher();
+		Host.Frame();
+		lc.Blink(5);
+		Host.Frame();
+		Countdown(lc, 3.35f, 0);
+		Assert.Equal(3, Host.Played.Count(p => p == "autofireCountdown"));
+	}
+
+	[Fact]
+	public void AnElementMeterFillsInItsBaseColour()
+	{
+		Scene();
+		SpecialMeter6000Controller m = Part("meter", null).AddComponent<SpecialMeter6000Controller>();
+		m.gameObject.AddComponent<Animation>();
+		m.filling = Part("filling", m.transform, "fill").transform;
+		m.sparkles = Part("sparkles", m.transform).AddComponent<ParticleEmitter>();
+		m.highlight = Part("highlight", m.transform);
+		m.highlight_accent = Part("accent", m.transform, "accent");
+		m.highlight_sphere = Part("sphere", m.transform);
+		m.arrowEffect = Part("arrow", Part("arrows", m.transform).transform);
+		m.baseColor = new Color(0.2f, 0.4f, 0.8f, 1);
+		Host.Frame();
+		Assert.Equal(m.baseColor, m.filling.renderer.material.color);
+		m.value = 100;
+		Host.Frames(3);
+		Assert.Equal(0.8f, m.filling.renderer.material.color.b);
 		Assert.Empty(Host.Exceptions);
 	}
 
