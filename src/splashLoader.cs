@@ -58,6 +58,7 @@ public class splashLoader : MonoBehaviour
 		sparkles_minEmission = this.sparkles.minEmission;
 		sparkles_maxEmission = this.sparkles.maxEmission;
 		sparkles_localVelocity = this.sparkles.localVelocity;
+		fullEffect = baseColor;
 		
 		filling.transform.localScale = new Vector3(1,1,0);	
 		
@@ -310,8 +311,9 @@ public class splashLoader : MonoBehaviour
 				this.sparkles.maxEnergy = this.sparkles_maxEnergy*(this.value/100);
 				this.sparkles.minEmission = this.sparkles_minEmission*(this.value/100);
 				this.sparkles.maxEmission = this.sparkles_maxEmission*(this.value/100);
-				this.sparkles_localVelocity.y = this.sparkles.localVelocity.y*(this.value/100);
-				this.sparkles.localVelocity = this.sparkles_localVelocity;
+				Vector3 localVelocity = this.sparkles_localVelocity;
+				localVelocity.y = this.sparkles_localVelocity.y*(this.value/100);
+				this.sparkles.localVelocity = localVelocity;
 				
 				
 		if(value == 100)

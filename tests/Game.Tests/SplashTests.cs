@@ -39,9 +39,11 @@ public class SplashTests
 	public void LoadedLevelsTurnTheTextToClickToBeginAndAKeyFadesIntoTheStart()
 	{
 		splashLoader s = Splash();
+		s.baseColor = new Color(0.2f, 0.4f, 0.8f, 1);
 		Host.Frame();
 		Assert.Equal("100%", s.loaderText.text);
 		Assert.True(s.highlight.active);
+		Assert.Equal(0.4f, s.filling.renderer.material.color.g);
 
 		Host.RunSeconds(0.6f);
 		Assert.Equal("Click To Begin", s.loaderText.text);
