@@ -25,8 +25,8 @@ public class TimerAnimator : MonoBehaviour {
                 level2.transform.eulerAngles = new Vector3(level2.transform.eulerAngles.x,
                                       level2.transform.eulerAngles.y,
                                       (batScript.timeShoot * 36 + 45) * -1);
-                level3.transform.eulerAngles = new Vector3(level2.transform.eulerAngles.x,
-                                      level2.transform.eulerAngles.y,
+                level3.transform.eulerAngles = new Vector3(level3.transform.eulerAngles.x,
+                                      level3.transform.eulerAngles.y,
                                       batScript.tijd * (12/batScript.diff_multiplyer));
                 level4.transform.eulerAngles = new Vector3(level4.transform.eulerAngles.x,
                                       level4.transform.eulerAngles.y,

@@ -398,7 +398,7 @@ public class loadMenu : MonoBehaviour
 				}
 				
 				if(menuDiffInt == i)GUI.color = Color.red;
-				if(GUI.Button(new Rect(300*widthMultiplyer + i*100,28*heightMultiplyer,100*widthMultiplyer,25*heightMultiplyer),menuDiff[i],"textfield"))
+				if(GUI.Button(new Rect(300*widthMultiplyer + i*100*widthMultiplyer,28*heightMultiplyer,100*widthMultiplyer,25*heightMultiplyer),menuDiff[i],"textfield"))
 				menuDiffInt = i;
 			}
 		}
@@ -415,7 +415,7 @@ public class loadMenu : MonoBehaviour
 				}
 				
 				if(menuDiffInt == i)GUI.color = Color.red;
-				if(GUI.Button(new Rect(300*widthMultiplyer + i*100,28*heightMultiplyer,100*widthMultiplyer,25*heightMultiplyer),menuDiff[i],"textfield"))
+				if(GUI.Button(new Rect(300*widthMultiplyer + i*100*widthMultiplyer,28*heightMultiplyer,100*widthMultiplyer,25*heightMultiplyer),menuDiff[i],"textfield"))
 				menuDiffInt = i;
 			}
 		}
@@ -640,12 +640,12 @@ public class loadMenu : MonoBehaviour
 					if(batScript.mapList.Contains(rawMaps[i].name) == false)
 					{
 						batScript.mapList.Add(rawMaps[i].name);
-						return;
+						break;
 					}
 					else if(batScript.mapList.Contains(rawMaps[i].name) == true)
 					{
 						batScript.mapList.Remove(rawMaps[i].name);
-						return;
+						break;
 					}
 				}
 				else
