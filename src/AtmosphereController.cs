@@ -59,6 +59,9 @@ public class AtmosphereController : MonoBehaviour {
 		atmoState = (int)States.StandardMode;
 		
 		StopCoroutine("PulsateMidnightLights");
+		StopCoroutine("PeriodicallyToggle");
+		StopCoroutine("IncrementEmit_SixMinutes");
+		StopCoroutine("AdjustFog");
 		iTween.Stop(gameObject);
 		
 		//turn off tha lights
@@ -79,6 +82,9 @@ public class AtmosphereController : MonoBehaviour {
 		atmoState = (int)States.MidnightMode;
 		
 		StopCoroutine("AdjustFog");
+		StopCoroutine("PeriodicallyToggle");
+		StopCoroutine("IncrementEmit_SixMinutes");
+		StopCoroutine("PulsateMidnightLights");
 		iTween.Stop(gameObject);
 		
 		//start tha lights! woot!
@@ -238,6 +244,7 @@ public class AtmosphereController : MonoBehaviour {
 		while(intensity < max)
 		{
 			intensity++;
+			targetProperties = null;
 			yield return new WaitForSeconds(roundDuration / max);
 		}
 	}

@@ -226,6 +226,20 @@ public class MidnightTests
 		Assert.All(Modes.ScoreLights(), l => Assert.True(l > 0));
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void AMapStartsTheAtmosphereOnceAndItsEmittersGrowWithItsIntensity()
+	{
+		Stage.Fresh();
+		Arena.Build();
+		AtmosphereController sky = GameObject.Find("Atmospherics").GetComponent<AtmosphereController>();
+		sky.roundDuration = 10;
+		Host.RunSeconds(1);
+		Arena.StartRound("Easy", 1);
+		bool emit = sky.emit;
+		for (int k = 0; k < 2.4f / Host.FrameTime; k++, Host.Frame()) Assert.Equal(emit, sky.emit); // one toggle, every 2.5 s
+		Assert.True(Host.RunUntil(() => sky.particleEmitterA.particleEmitter.maxEmission == 50, 15));
+	}
 }
 
 // J12: the elemental specials.
