@@ -352,7 +352,7 @@ public class batSingleplay : MonoBehaviour
            
 			launcher_start = gameObject.AddComponent<AudioClipCollection_Basic>();
             launcher_start.Setup(0.1f, "bat", "Audio/fx/launcher/startSqueaks", false);
-            launcher_rotate.IgnoreDistance = false;
+            launcher_start.IgnoreDistance = false;
             if (ac.sfx.ContainsKey("launcher_start"))
             {
                 ac.sfx.Remove("launcher_start");
@@ -985,7 +985,7 @@ public class batSingleplay : MonoBehaviour
                                     scoreScript.newLink += 1;
                                     scoreScript.totalChain += 1;
                                     scoreScript.newScore = Time.time;
-                                    addToElementalMeters(DestroyLinkList[0].tag);
+                                    addToElementalMeters(ballFunc.tag);
                                 }
                             }
                             if (!DestroyLinkList.Contains(destroyBall))
@@ -994,7 +994,7 @@ public class batSingleplay : MonoBehaviour
                                 scoreScript.newLink += 1;
                                 scoreScript.totalChain += 1;
                                 scoreScript.newScore = Time.time;
-                                addToElementalMeters(DestroyLinkList[0].tag);
+                                addToElementalMeters(destroyBall.tag);
                             }
                             
                             if (!DestroyLinkList.Contains(startBall))
@@ -1003,7 +1003,7 @@ public class batSingleplay : MonoBehaviour
                                 scoreScript.newLink += 1;
                                 scoreScript.totalChain += 1;
                                 scoreScript.newScore = Time.time;
-                                addToElementalMeters(DestroyLinkList[0].tag);
+                                addToElementalMeters(startBall.tag);
                             }
                         }
                         
@@ -1972,7 +1972,8 @@ public class batSingleplay : MonoBehaviour
     {
         if (balloonlist.Count > 0 && infinityModus == false)
         {
-            while (true)
+            bool anyColorLeft = System.Array.IndexOf(colorsLeft, true, 0, 7) >= 0;
+            while (anyColorLeft)
             {
                 rand = UnityEngine.Random.Range(0, balloonsArray.Length);
                 if (colorsLeft[0] == false && rand == 0) continue;

@@ -135,6 +135,7 @@ public class score : MonoBehaviour
 				totalChain = 0;
 				newLink = 0;
 				oldScore = playerScore;
+				GameObject lastObj = chainList.FindLast(o => o != null);
 
 				foreach(GameObject obj in chainList)
 				{
@@ -145,7 +146,7 @@ public class score : MonoBehaviour
 						cht2.Add("y",batScript.centerPoint.transform.position.y);
 						cht2.Add("z",batScript.centerPoint.transform.position.z);
 						cht2.Add("time",0.75f);
-						if(obj == chainList[chainList.Count-1])
+						if(obj == lastObj)
 						{
 							cht2.Add("oncompletetarget", this.gameObject);
 							cht2.Add("oncomplete","showAmount");
@@ -200,8 +201,6 @@ public class score : MonoBehaviour
 		cht2.Add("z",batScript.centerPoint.transform.position.z);
 		cht2.Add("easetype", "spring");
 		cht2.Add("time",0.5f);
-		cht2.Add("oncompletetarget", this.gameObject);
-		cht2.Add("oncomplete","showAmountB");
 		iTween.MoveTo(chainTextMesh.gameObject, cht2);
 		
 		Hashtable cht3 = new Hashtable();
@@ -225,14 +224,14 @@ public class score : MonoBehaviour
 	{
 		if(chainTextMesh.text != scoreMesh.text)
 		{
-			Destroy(chainTextMesh);
+			Destroy(chainTextMesh.gameObject);
 			textMesh1 = Instantiate(scoreMesh, batScript.centerPoint.transform.position, this.transform.rotation) as TextMesh;
 			storedFlyTo = scoreFlyTo.position;
 			showLinkBonusB(storedFlyTo);
 		}
 		else
 		{
-			Destroy(chainTextMesh);	
+			Destroy(chainTextMesh.gameObject);	
 		}
 	}
 	private void showLinkBonusB( Vector3 flyTo)

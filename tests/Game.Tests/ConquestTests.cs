@@ -135,6 +135,29 @@ public class ConquestTests
 	}
 
 	[Fact]
+	public void AChainBonusIsShownOnceThoughItsLastPopHasGone()
+	{
+		Play("Easy", "&3#-1.9#90&3#-1.9#89&3#-1.9#92@T@Column@3@trackName@");
+		Host.Tap("space");
+		Host.Frame();
+		Assert.True(Host.RunUntil(() => Arena.Score.chainList.Count == 3, 0.4f));
+		Object.Destroy(Arena.Score.chainList[2]);
+		Host.RunSeconds(4);
+		Assert.Equal(1, Host.Played.Count(p => p == "bonus1"));
+		Assert.Empty(Arena.Score.chainList);
+	}
+
+	[Fact]
+	public void AMapOfBlackBallsAloneLoadsWithoutHangingAndIsCleared()
+	{
+		batSingleplay bat = null;
+		System.Threading.Thread load = new System.Threading.Thread(() => bat = Play("Easy", "&7#-1.9#90@T@Black@1@trackName@")) { IsBackground = true };
+		load.Start();
+		Assert.True(load.Join(20000));
+		Assert.True(bat.levelComplete);
+	}
+
+	[Fact]
 	public void EachMinuteTheLauncherFallsARingAndABallLeftOutsideItsOrbitEndsTheGame()
 	{
 		// A column from the core up to 7 units, inside the outer ring (7.5) but not the next (6.5).
