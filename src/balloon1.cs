@@ -111,7 +111,7 @@ public class balloon1 : MonoBehaviour {
 					{
 						// Destroyed objects compare equal to null in Unity, so this drops popped
 						// balloons.
-						destroyList.RemoveAt(count);
+						destroyList.RemoveAt(count--);
 					}
 				}
 			}

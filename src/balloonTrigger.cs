@@ -9,6 +9,8 @@ public class balloonTrigger : MonoBehaviour {
 
 	void Update () {
 	
+		// A neighbour destroyed elsewhere gets no OnTriggerExit, so it is dropped here.
+		neighbours.RemoveAll(n => n == null);
 		// At least two other triggers must overlap; for example, with three in a row, the middle
 		// one removes all three parent balloons.
 		if(neighbours.Count > 1)

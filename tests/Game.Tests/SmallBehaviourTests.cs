@@ -139,6 +139,17 @@ public class SmallBehaviourTests
 		Assert.Equal(0, bat.transform.position.x, 3);
 	}
 
+	static GameObject Balloon(int i, float x)
+	{
+		GameObject balloon = new GameObject("balloon" + i);
+		balloon.transform.position = new Vector3(x, 0, 0);
+		balloonTrigger t = Add<balloonTrigger>("trigger" + i, balloon.transform.position);
+		t.gameObject.tag = "ballTrigger1";
+		t.transform.parent = balloon.transform;
+		Body(t.gameObject, true, 0.6f).GetComponent<SphereCollider>().isTrigger = true;
+		return balloon;
+	}
+
 	[Fact]
 	public void ThreeOverlappingBalloonsGoButAPairStays()
 	{
@@ -147,15 +158,24 @@ public class SmallBehaviourTests
 		for (int i = 0; i < 5; i++)
 		{
 			// Three in a row at x 0, 1, 2; a pair at 10, 11.
-			balloons[i] = new GameObject("balloon" + i);
-			balloons[i].transform.position = new Vector3(i < 3 ? i : i + 7, 0, 0);
-			balloonTrigger t = Add<balloonTrigger>("trigger" + i, balloons[i].transform.position);
-			t.gameObject.tag = "ballTrigger1";
-			t.transform.parent = balloons[i].transform;
-			Body(t.gameObject, true, 0.6f).GetComponent<SphereCollider>().isTrigger = true;
+			balloons[i] = Balloon(i, i < 3 ? i : i + 7);
 		}
 		Host.Frames(5);
 		Assert.False(balloons[0] || balloons[1] || balloons[2]);
 		Assert.True(balloons[3] && balloons[4]);
+	}
+
+	[Fact]
+	public void ABalloonGoneElsewhereIsNoLongerCountedAsANeighbour()
+	{
+		Stage.Fresh();
+		GameObject gone = Balloon(0, 0), middle = Balloon(1, 1);
+		Host.Frames(5);
+		Object.Destroy(gone);
+		Host.Frames(5);
+		GameObject next = Balloon(2, 2);
+		Host.Frames(5);
+		Assert.True(middle && next); // a pair stays
+		Assert.Empty(Host.Exceptions);
 	}
 }
