@@ -1196,6 +1196,7 @@ public class bat : MonoBehaviour {
 			return;
 		}
 		GameObject ball = Instantiate(balloonsArray[ballInt], remoteBallPos, transform.rotation) as GameObject;
+		ball.name = balloonsArray[ballInt].name;
 		balloonlist.Add(ball);
 		Physics.IgnoreCollision(ball.collider, this.collider);
 	}

@@ -860,6 +860,7 @@ public class breakoutBat : MonoBehaviour {
             return;
         }
         GameObject blub = Instantiate(balloonsArray[ballInt], remoteBallPos, transform.rotation) as GameObject;
+        blub.name = balloonsArray[ballInt].name;
         balloonlist.Add(blub);
         Physics.IgnoreCollision(blub.collider, collider);
     }

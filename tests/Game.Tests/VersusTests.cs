@@ -175,6 +175,14 @@ public class VersusTests
 		return bat;
 	}
 
+	static dynamic Client(Type type, string tag)
+	{
+		Scene();
+		dynamic client = Launcher(type, tag);
+		client.gameObject.SendMessage("OnConnectedToServer");
+		return client;
+	}
+
 	// An RPC as the other player's game would send it.
 	static void Receive(dynamic bat, string name, params object[] args)
 	{
@@ -200,9 +208,7 @@ public class VersusTests
 	[MemberData(nameof(Launchers))]
 	public void AClientWithNoBallsLeftShootsWithoutHanging(Type type)
 	{
-		Scene();
-		dynamic client = Launcher(type, "Untagged");
-		client.gameObject.SendMessage("OnConnectedToServer");
+		Client(type, "Untagged");
 		Host.RunSeconds(1);
 		System.Threading.Thread shot = new System.Threading.Thread(() => { Host.Tap("space"); Host.Frame(); }) { IsBackground = true };
 		shot.Start();
@@ -244,4 +250,25 @@ public class VersusTests
 		Assert.Equal(0, BallsInPlay());
 		Assert.Empty(Host.Exceptions);
 	}
+
+	// Balls the server sends take the ball's name, as its own do, so the client can pop them.
+	[Theory]
+	[MemberData(nameof(Launchers))]
+	public void BallsReceivedFromTheServerPopOnTheClient(Type type)
+	{
+		dynamic client = Client(type, "launcher");
+		Host.Frame();
+		for (int y = 88; y < 91; y++)
+		{
+			GameObject slot = Part("placer");
+			slot.tag = "placer";
+			slot.transform.position = new Vector3(-1.9f, y, 2);
+			slot.AddComponent<SphereCollider>().isTrigger = true;
+			Receive(client, "getBalloonList", 0, slot.transform.position);
+		}
+		Host.RunSeconds(2);
+		Assert.Empty(Host.Exceptions);
+		Assert.Equal(0, BallsInPlay());
+	}
+
 }
