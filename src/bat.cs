@@ -898,6 +898,7 @@ public class bat : MonoBehaviour {
 						Destroy(ball);
 					}
 				}
+				balloonlist.Clear();
 			}
 			
 			// bonus time points for finishing before 100 seconds

@@ -627,6 +627,7 @@ public class breakoutBat : MonoBehaviour {
                                     Destroy(myBall);
                                 }
                             }
+                            balloonlist.Clear();
                         }
 
                         int sComp = (int)((100 - tijd) * 25);

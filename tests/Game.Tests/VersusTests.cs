@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -271,4 +272,22 @@ public class VersusTests
 		Assert.Equal(0, BallsInPlay());
 	}
 
+	// A cleared map's balls go from the list before the next map's balls are sent.
+	[Theory]
+	[MemberData(nameof(Launchers))]
+	public void TheNextMapSendsOnlyItsOwnBalls(Type type)
+	{
+		dynamic bat = Server(type);
+		File.WriteAllText(Path.Combine(Stage.Data, "maps", "black.txt"), "&7#-1.9#90@T@1");
+		bat.mapList.Add("black.txt");
+		bat.mapList.Add("versus01.txt");
+		Host.StartServer();
+		Host.RunSeconds(1.5f);
+		Assert.True(bat.completeMesh.renderer.enabled);
+		int sent = Sent(bat, "getBalloonList").Count;
+		Host.Tap("space");
+		Host.Frames(2);
+		Assert.Equal(6, Sent(bat, "getBalloonList").Count - sent);
+		Assert.Empty(Host.Exceptions);
+	}
 }
