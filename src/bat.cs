@@ -309,7 +309,7 @@ public class bat : MonoBehaviour {
 	        print(e.Message);
 	      }
 	    }
-		if(file == string.Empty){
+		if(string.IsNullOrEmpty(file)){
 			return;
 		}
 		

@@ -178,7 +178,7 @@ public class breakoutBat : MonoBehaviour {
                 print(ex.Message);
             }
         }
-        if (_map == string.Empty)
+        if (string.IsNullOrEmpty(_map))
         {
             return;
         }

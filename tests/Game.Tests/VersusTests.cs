@@ -195,10 +195,14 @@ public class VersusTests
 	public void AMissingMapLeavesTheBoardEmptyAndMapListComesFirst(Type type)
 	{
 		dynamic bat = Server(type);
-		bat.lvl2load = "missing.txt";
-		Host.StartServer();
-		Assert.Equal(0, (int)bat.balloonlist.Count);
-		Assert.Empty(Host.Exceptions);
+		File.WriteAllText(Path.Combine(Stage.Data, "maps", "empty.txt"), "");
+		foreach (string map in new[] { "missing.txt", "empty.txt" })
+		{
+			bat.lvl2load = map;
+			Host.StartServer();
+			Assert.Equal(0, (int)bat.balloonlist.Count);
+			Assert.Empty(Host.Exceptions);
+		}
 
 		bat.mapList.Add("versus01.txt");
 		Host.StartServer();
