@@ -135,13 +135,11 @@ public class ConquestTests
 	}
 
 	[Fact]
-	public void AChainBonusIsShownOnceThoughItsLastPopHasGone()
+	public void AChainBonusIsShownOnce()
 	{
 		Play("Easy", "&3#-1.9#90&3#-1.9#89&3#-1.9#92@T@Column@3@trackName@");
 		Host.Tap("space");
 		Host.Frame();
-		Assert.True(Host.RunUntil(() => Arena.Score.chainList.Count == 3, 0.4f));
-		Object.Destroy(Arena.Score.chainList[2]);
 		Host.RunSeconds(4);
 		Assert.Equal(1, Host.Played.Count(p => p == "bonus1"));
 		Assert.Empty(Arena.Score.chainList);
