@@ -21,7 +21,8 @@ public class AudioMixer : MonoBehaviour{
 	// Returns new bus level and registers any sources.
 	public float registerSource(AudioSourceWrapper asw, string bus) {
 		sources.Add(asw, bus);
-		return getBusLevel(bus);
+		updateBusSources(bus);
+		return asw.BusLevel;
 	}
 	
 	public void removeSource(AudioSourceWrapper asw) {
@@ -62,7 +63,7 @@ public class AudioMixer : MonoBehaviour{
 
 // pseudo code
 //	input.busLevel = 						bus.busLevel					*	masterBus.busLevel		*	main.busLevel	
-				asw.BusLevel = busses[bus] * (masters.ContainsKey(bus) ? busses[masters[bus]] : 1.0f) * busses["main"];
+				asw.BusLevel = busses[bus] * (masters.ContainsKey(bus) && masters[bus] != "main" ? busses[masters[bus]] : 1.0f) * busses["main"];
 			}
 		}
 	}

@@ -153,6 +153,12 @@ public abstract class AudioSourceWrapper : MonoBehaviour
 		RolloffThreshold = 1f;
 		RolloffFactor = 0f;
 		
+		// play through the required AudioSource, or one that no other wrapper on this object plays through
+		foreach(AudioSource s in GetComponents<AudioSource>()){
+			if(!audioSource && System.Array.TrueForAll(GetComponents<AudioSourceWrapper>(), w => w.audioSource != s))
+			audioSource = s;
+		}
+		if(!audioSource)
 		audioSource = gameObject.AddComponent("AudioSource") as AudioSource;
 		
 		audioSource.playOnAwake = false;

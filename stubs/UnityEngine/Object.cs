@@ -116,6 +116,13 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
+		public T[] GetComponents<T>() where T : Component
+		{
+			List<T> found = new List<T>();
+			foreach (Component c in components) if (!c.destroyed && c is T) found.Add((T)c);
+			return found.ToArray();
+		}
+
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			List<T> found = new List<T>();
@@ -186,6 +193,7 @@ namespace UnityEngine
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
+		public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
 	}
 

@@ -169,4 +169,17 @@ public class AudioTests
 		Assert.Equal(0, alert.Volume);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void ALaterSourceTakesItsWholeBusChainThroughTheAudioSourceItsObjectCarries()
+	{
+		AudioController ac = Audio();
+		ac.mixer.setBusLevel("main", 0.5f);
+		GameObject go = new GameObject("rotate");
+		AudioSource carried = go.AddComponent<AudioSource>();
+		go.AddComponent<OneShot_Basic>().Setup(1, "bat", "Audio/fx/launcher/launcherRotate_v7");
+		// "bat" (0.5) under "sfx" (0.5) under "main" (0.5).
+		Assert.Equal(new[] { carried }, go.GetComponents<AudioSource>());
+		Assert.Equal(0.5f * 0.5f * 0.5f, carried.volume, 4);
+	}
 }
