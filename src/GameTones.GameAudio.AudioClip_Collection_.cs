@@ -14,7 +14,7 @@ public class AudioClipCollection_Basic : AudioSourceWrapper {
 		if(!(started)){
 		   	int n = current_clip;
 			
-			while (n == current_clip) {
+			while (n == current_clip && clipColl.Length > 1) {
 				n = UnityEngine.Random.Range (0, clipColl.Length);
 			}
 			

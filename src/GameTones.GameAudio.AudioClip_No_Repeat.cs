@@ -25,28 +25,20 @@ public class AudioClipCollection_PlaylistNoRepeat : Music_Basic {
         int n = current_clip;
 
 		if(alreadyPlayed.Count == clipColl.Length){
-			for(int i =0; i < UnityEngine.Random.Range(1, clipColl.Length/2); i++){
+			for(int i =0, trim = UnityEngine.Random.Range(1, clipColl.Length/2); i < trim; i++){
 				alreadyPlayed.RemoveAt(0);
 			}
 		}
 		
-        while (n == current_clip)
+        while (n == current_clip && clipColl.Length > 1)
 		{
             int nextClip = UnityEngine.Random.Range(0, clipColl.Length);
 					
 			if(alreadyPlayed.Count == 0){
-								//accumulate the played array
 					current_clip = nextClip;
-					alreadyPlayed.Add(current_clip);
 					break;
-			}else{
-				foreach(int playedIndex in alreadyPlayed){
-					if(playedIndex == nextClip){
-						break;
-					}else{
-						current_clip = nextClip;
-					}
-				}
+			}else if(!alreadyPlayed.Contains(nextClip)){
+				current_clip = nextClip;
 			}
 		
         }

@@ -57,7 +57,7 @@ public class Music_Basic : AudioSourceWrapper {
 		
 			if(loopCounter == 0){
 				// The intro might be different length than the loop
-				nextEvent = (float)loopEnd / (float)ClipSR;
+				nextEvent = (float)(loopEnd - trackStart) / (float)ClipSR;
 				
 				// start playing the track.
 				TimeInSamples = trackStart;

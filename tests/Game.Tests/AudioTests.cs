@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -181,5 +182,40 @@ public class AudioTests
 		// "bat" (0.5) under "sfx" (0.5) under "main" (0.5).
 		Assert.Equal(new[] { carried }, go.GetComponents<AudioSource>());
 		Assert.Equal(0.5f * 0.5f * 0.5f, carried.volume, 4);
+	}
+
+	[Fact]
+	public void OneClipFoldersPlayTheirClipNoRecentTrackRepeatsAndTheIntroEndsAtTheLoopEnd()
+	{
+		AudioController ac = Audio();
+		string levels = Path.Combine(Stage.Data, "resources", "Audio", "music", "levels"), one = Path.Combine(Stage.Data, "resources", "Audio", "one");
+		Directory.CreateDirectory(Path.Combine(one, "meta"));
+		File.Copy(Path.Combine(levels, "track01.wav"), Path.Combine(one, "solo.wav"));
+		File.WriteAllText(Path.Combine(one, "meta", "solo.txt"), "1,0,441,3000");
+		AudioClipCollection_Basic squeak = new GameObject("squeak").AddComponent<AudioClipCollection_Basic>();
+		squeak.Setup(1, "bat", "Audio/one", false);
+		AudioClipCollection_PlaylistNoRepeat box = new GameObject("box").AddComponent<AudioClipCollection_PlaylistNoRepeat>();
+		box.Setup(1, "lvlMusic", "Audio/one");
+		Host.Frame();
+		for (int i = 0; i < 2; i++) { squeak.Play(); squeak.Stop(); box.PlayNext(); box.Stop(); }
+		Assert.Equal(4, Count("solo"));
+
+		foreach (string t in new[] { "track03", "track04" })
+		{
+			File.Copy(Path.Combine(levels, "track01.wav"), Path.Combine(levels, t + ".wav"));
+			File.Copy(Path.Combine(levels, "meta", "track01.txt"), Path.Combine(levels, "meta", t + ".txt"));
+		}
+		ac.jukebox.AddFolders("Audio/music/levels");
+		string[] played = Enumerable.Range(0, 8).Select(i => { ac.jukebox.PlayNext(); ac.jukebox.Stop(); return Host.Played.Last(); }).ToArray();
+		Assert.Equal(4, played.Take(4).Distinct().Count());
+		Assert.Equal(played.Take(4), played.Skip(4));
+
+		// From sample 2000 the intro plays to its loop end (3000), then jumps back to 441, short of the clip's end (4410).
+		Music_Basic intro = new GameObject("intro").AddComponent<Music_Basic>();
+		intro.Setup(1, "lvlMusic", "Audio/music/levels/track02", 0, 2000, 441, 3000);
+		intro.Play();
+		Host.RunSeconds(0.2f);
+		Assert.True(Host.IsPlaying("track02"));
+		Assert.Empty(Host.Exceptions);
 	}
 }
