@@ -156,10 +156,10 @@ public abstract class AudioSourceWrapper : MonoBehaviour
 		// play through the required AudioSource, or one that no other wrapper on this object plays through
 		foreach(AudioSource s in GetComponents<AudioSource>()){
 			if(!audioSource && System.Array.TrueForAll(GetComponents<AudioSourceWrapper>(), w => w.audioSource != s))
-			audioSource = s;
+				audioSource = s;
 		}
 		if(!audioSource)
-		audioSource = gameObject.AddComponent("AudioSource") as AudioSource;
+			audioSource = gameObject.AddComponent("AudioSource") as AudioSource;
 		
 		audioSource.playOnAwake = false;
 		
