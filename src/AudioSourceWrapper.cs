@@ -154,8 +154,9 @@ public abstract class AudioSourceWrapper : MonoBehaviour
 		RolloffFactor = 0f;
 		
 		// play through the required AudioSource, or one that no other wrapper on this object plays through
+		AudioSourceWrapper[] wrappers = GetComponents<AudioSourceWrapper>();
 		foreach(AudioSource s in GetComponents<AudioSource>()){
-			if(!audioSource && System.Array.TrueForAll(GetComponents<AudioSourceWrapper>(), w => w.audioSource != s))
+			if(!audioSource && System.Array.TrueForAll(wrappers, w => w.audioSource != s))
 				audioSource = s;
 		}
 		if(!audioSource)
