@@ -587,20 +587,20 @@ public class batSingleplay : MonoBehaviour
         GameObject[] balloonlist7 = GameObject.FindGameObjectsWithTag("ball-copper");
         GameObject[] balloonlist8 = GameObject.FindGameObjectsWithTag("ball-black");
 
-        List<GameObject> linkedList =
+        List<GameObject> foundBalls =
             new List<GameObject>(balloonlist1.Length + balloonlist2.Length + balloonlist3.Length + balloonlist4.Length + balloonlist5.Length + balloonlist6.Length + balloonlist7.Length + balloonlist8.Length);
-        linkedList.AddRange(balloonlist1);
-        linkedList.AddRange(balloonlist2);
-        linkedList.AddRange(balloonlist3);
-        linkedList.AddRange(balloonlist4);
-        linkedList.AddRange(balloonlist5);
-        linkedList.AddRange(balloonlist6);
-        linkedList.AddRange(balloonlist7);
-        linkedList.AddRange(balloonlist8);
+        foundBalls.AddRange(balloonlist1);
+        foundBalls.AddRange(balloonlist2);
+        foundBalls.AddRange(balloonlist3);
+        foundBalls.AddRange(balloonlist4);
+        foundBalls.AddRange(balloonlist5);
+        foundBalls.AddRange(balloonlist6);
+        foundBalls.AddRange(balloonlist7);
+        foundBalls.AddRange(balloonlist8);
 
-        foreach (GameObject ballFunc in linkedList)
+        foreach (GameObject ball in foundBalls)
         {
-            balloonlist.Add(ballFunc);
+            balloonlist.Add(ball);
         }
     }
     private void loadLevelCustomMap(string _lvl)
