@@ -977,15 +977,15 @@ public class batSingleplay : MonoBehaviour
                         if (destroyBall)                                                                            //if the ball is not yet destroyed
                         {
                             balloon1 destroyBall_Script = destroyBall.GetComponent<balloon1>();
-                            foreach (GameObject ballFunc in destroyBall_Script.destroyList)
+                            foreach (GameObject linkedBall in destroyBall_Script.destroyList)
                             {
-                                if (ballFunc && !DestroyLinkList.Contains(ballFunc))
+                                if (linkedBall && !DestroyLinkList.Contains(linkedBall))
                                 {
-                                    DestroyLinkList.Add(ballFunc);
+                                    DestroyLinkList.Add(linkedBall);
                                     scoreScript.newLink += 1;
                                     scoreScript.totalChain += 1;
                                     scoreScript.newScore = Time.time;
-                                    addToElementalMeters(ballFunc.tag);
+                                    addToElementalMeters(linkedBall.tag);
                                 }
                             }
                             if (!DestroyLinkList.Contains(destroyBall))
