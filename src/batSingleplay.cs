@@ -1238,8 +1238,8 @@ public class batSingleplay : MonoBehaviour
         }
         for (int i = 0; i < 7; i++)
         {
-            string imperialMarch = miniSphere.renderer.material.name.Replace(" (Instance)", string.Empty);
-            if (!colorsLeft[i] && imperialMarch == dummieMaterials[i].name && ballsLeft == true)
+            string miniSphereMaterial = miniSphere.renderer.material.name.Replace(" (Instance)", string.Empty);
+            if (!colorsLeft[i] && miniSphereMaterial == dummieMaterials[i].name && ballsLeft == true)
             {
                 while (true)
                 {
