@@ -644,14 +644,14 @@ public class batSingleplay : MonoBehaviour
             if (ball != string.Empty)
             {
                 string[] ballStr = ball.Split('#');
-                int vecx;
-                vecx = int.Parse(ballStr[0]);
+                int ballIndex;
+                ballIndex = int.Parse(ballStr[0]);
                 GameObject newBalloon = (GameObject)Instantiate(
-                    balloonsArray[vecx],
+                    balloonsArray[ballIndex],
                     new Vector3(float.Parse(ballStr[1]), float.Parse(ballStr[2]), 2),
                     balloonBlower.transform.rotation
                 );
-                newBalloon.name = balloonsArray[vecx].name;
+                newBalloon.name = balloonsArray[ballIndex].name;
                 balloonlist.Add(newBalloon);
 
                 balloon1 ballController = newBalloon.GetComponent<balloon1>();
@@ -788,14 +788,14 @@ public class batSingleplay : MonoBehaviour
             if (ball != string.Empty)
             {
                 string[] ballStr = ball.Split('#');
-                int vecx;
-                vecx = int.Parse(ballStr[0]);
+                int ballIndex;
+                ballIndex = int.Parse(ballStr[0]);
                 GameObject newBalloon = (GameObject)Instantiate(
-                    balloonsArray[vecx],
+                    balloonsArray[ballIndex],
                     new Vector3(float.Parse(ballStr[1]), float.Parse(ballStr[2]), 2),
                     balloonBlower.transform.rotation
                 );
-                newBalloon.name = balloonsArray[vecx].name;
+                newBalloon.name = balloonsArray[ballIndex].name;
                 balloonlist.Add(newBalloon);
 
                 balloon1 ballController = newBalloon.GetComponent<balloon1>();
