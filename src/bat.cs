@@ -288,8 +288,8 @@ public class bat : MonoBehaviour {
 		combined.AddRange(tag_ball_copper);
 		combined.AddRange(tag_ball_black);
 		
-		foreach (GameObject num in combined){
-			balloonlist.Add(num);
+		foreach (GameObject ball in combined){
+			balloonlist.Add(ball);
 		}
 	
 	}
