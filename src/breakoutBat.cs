@@ -152,9 +152,9 @@ public class breakoutBat : MonoBehaviour {
         tempList.AddRange(copperballs);
         tempList.AddRange(blackballs);
 
-        foreach (GameObject info in tempList)
+        foreach (GameObject myBall in tempList)
         {
-            balloonlist.Add(info);
+            balloonlist.Add(myBall);
         }
     }
 
