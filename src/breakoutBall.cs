@@ -163,7 +163,7 @@ public class breakoutBall : MonoBehaviour {
 		}
 		
 		if (powerupRoll > -1 && powerupRoll < 5) {
-			GameObject spawnedPowerup = Instantiate(powerups[powerupRoll], collision.transform.position, centerCore.transform.rotation) as GameObject;
+			Instantiate(powerups[powerupRoll], collision.transform.position, centerCore.transform.rotation);
 		}
 	}
 }
