@@ -526,8 +526,7 @@ public class elementus_editor : MonoBehaviour {
 	void saveLevelMap( string _lvl ) {
 		
 		balloonlist.Clear();
-		string s = _lvl.Replace("elementus", "txt");
-		_lvl = s;
+		_lvl = _lvl.Replace("elementus", "txt");
 		lvl = Application.dataPath + "/resources/demo/" + _lvl;
 		GameObject[] dball_water = GameObject.FindGameObjectsWithTag("ball-water");
 		GameObject[] dball_fire = GameObject.FindGameObjectsWithTag("ball-fire");
