@@ -10,10 +10,6 @@ public class settingsMenu : MonoBehaviour
 	private float widthMultiplyer;
 	private float heightMultiplyer;
 	
-	public settingsMenu()
-	{
-	}
-	
 	void Start()
 	{
 	}

@@ -46,10 +46,6 @@ public class splashLoader : MonoBehaviour
 	
 	private bool isNumerics = true;
 	
-	public splashLoader()
-	{
-	}
-	
 	
 	IEnumerator Start()
 	{

@@ -44,10 +44,6 @@ public class start : MonoBehaviour
 	private Rect settings_Rect;
 	private Rect credits_Rect;
 	
-	public start()
-	{
-	}
-
 	void Start()
 	{
 		ac = AudioController.Instance;
