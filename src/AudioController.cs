@@ -216,11 +216,11 @@ class AudioController : MonoBehaviour{
 		
 		sfx.Add("startup_horn", startupHorn);
 		
-		Loop_Basic boardBG_703 = ambientSoundsGO.AddComponent<Loop_Basic>();
+		Loop_Basic boardBG = ambientSoundsGO.AddComponent<Loop_Basic>();
 		
-		boardBG_703.Setup(0.1f, "board", "Audio/fx/general/boardBG", 0, 0f);
+		boardBG.Setup(0.1f, "board", "Audio/fx/general/boardBG", 0, 0f);
 		
-		sfx.Add("board_bg", boardBG_703);
+		sfx.Add("board_bg", boardBG);
 		
 		OneShot_Basic pauseSND = drySoundsGO.AddComponent<OneShot_Basic>();
 		
