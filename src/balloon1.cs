@@ -122,13 +122,13 @@ public class balloon1 : MonoBehaviour {
             	snapping();
 			}
 			
-			float teResnelheidalien = Vector3.Distance(transform.position, centerPoint.transform.position);
-			float thisSpeed = Vector3.Distance(ourBat.transform.position, centerPoint.transform.position);
+			float balloonDistance = Vector3.Distance(transform.position, centerPoint.transform.position);
+			float launcherDistance = Vector3.Distance(ourBat.transform.position, centerPoint.transform.position);
 			
 			// Game over needs this balloon to lie farther from the globe than the launcher does,
 			// no pops pending and the last balloon already settled; for example, with the launcher
 			// 10 units away and this balloon at 10.4, it triggers after half a second.
-			if(teResnelheidalien > thisSpeed && batScript.about2DestroyList.Count == 0 && batScript.DestroyLinkList.Count == 0 && batScript.lastBalloon && batScript.lastBalloon.rigidbody.isKinematic)
+			if(balloonDistance > launcherDistance && batScript.about2DestroyList.Count == 0 && batScript.DestroyLinkList.Count == 0 && batScript.lastBalloon && batScript.lastBalloon.rigidbody.isKinematic)
 			{
 				StartCoroutine(gameOverCheck());
 				
