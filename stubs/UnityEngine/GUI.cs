@@ -185,8 +185,7 @@ namespace UnityEngine
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
 		{
-			Rect screen = ToScreen(position);
-			Push(new Vector2(position.x - scrollPosition.x, position.y - scrollPosition.y), screen);
+			Push(new Vector2(position.x - scrollPosition.x, position.y - scrollPosition.y), ToScreen(position));
 			return scrollPosition;
 		}
 
@@ -303,8 +302,7 @@ namespace UnityEngine
 
 		public static void Space(float pixels)
 		{
-			Group g = groups.Peek();
-			g.used += pixels;
+			groups.Peek().used += pixels;
 		}
 
 		// The scroll position is kept within the content, as laid out last frame.
