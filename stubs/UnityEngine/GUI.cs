@@ -274,10 +274,10 @@ namespace UnityEngine
 			Group g = groups.Pop();
 			if (groups.Count == 0) return;
 			Group parent = groups.Peek();
-			float size = g.horizontal ? g.across : g.used;
+			float height = g.horizontal ? g.across : g.used;
 			float width = g.horizontal ? g.used : g.across;
 			if (parent.horizontal) parent.used += width + Spacing;
-			else parent.used += size + Spacing;
+			else parent.used += height + Spacing;
 		}
 
 		static void BeginNested(bool horizontal)
