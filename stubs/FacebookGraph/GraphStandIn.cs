@@ -91,8 +91,7 @@ public sealed class GraphStandIn : IDisposable
 		string part = parts.Length > 1 ? parts[1] : string.Empty;
 		if (part == "picture")
 		{
-			byte[] png = Png(query.GetValueOrDefault("type") == "large" ? 200 : 50);
-			Reply(c, 200, "image/png", png);
+			Reply(c, 200, "image/png", Png(query.GetValueOrDefault("type") == "large" ? 200 : 50));
 		}
 		else if (part == "friends")
 			Reply(c, 200, JsonSerializer.Serialize(new { data = u.GetProperty("friends") }));
