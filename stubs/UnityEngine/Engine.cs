@@ -97,7 +97,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static void Send(GameObject go, string name, object arg, bool hasArg)
+		internal static void Send(GameObject go, string name, object arg)
 		{
 			bool received = false;
 			foreach (Component c in go.components.ToArray())

@@ -147,8 +147,8 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
-		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true); }
-		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
+		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value); }
+		public void SendMessage(string methodName) { Engine.Send(this, methodName, null); }
 
 		public static GameObject Find(string name)
 		{
