@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J14: the audio controller, its mixer and its kinds of sound.
+// The audio controller, its mixer and its kinds of sound.
 public class AudioTests
 {
 	static AudioController Audio()

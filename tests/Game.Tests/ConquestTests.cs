@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J8: conquest play.
+// Conquest play.
 public class ConquestTests
 {
 	// Three linked air balls round the core and a black one that hangs on them alone.

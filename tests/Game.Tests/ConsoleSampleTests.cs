@@ -3,7 +3,7 @@ using System.IO;
 using System.Reflection;
 using Xunit;
 
-// J1: the console sample writes sample.xml in the working folder, then waits for one line.
+// The console sample writes sample.xml in the working folder, then waits for one line.
 public class ConsoleSampleTests : IDisposable
 {
 	readonly string folder = Directory.CreateTempSubdirectory("sample").FullName;

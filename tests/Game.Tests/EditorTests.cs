@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J16: the level editor and its globules.
+// The level editor and its globules.
 public class EditorTests
 {
 	// Pixels per unit at z = 2, 12 units before the 60-degree main camera of Stage.MainCamera.
@@ -215,7 +215,7 @@ public class EditorTests
 	}
 }
 
-// J16: ball_editor, the globule the editor places.
+// ball_editor, the globule the editor places.
 public class GlobuleTests
 {
 	static ball_editor Globule(float mass, Vector3 at)

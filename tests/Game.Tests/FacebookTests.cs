@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J19, J20: sign-in, profile download and wall post through TestScript, against the Graph stand-in
+// Sign-in, profile download and wall post through TestScript, against the Graph stand-in
 // (stubs/FacebookGraph) started here on a free port.
 public class FacebookTests : IDisposable
 {
@@ -135,7 +135,7 @@ public class FacebookTests : IDisposable
 	}
 }
 
-// J21: the game's stats reach the hosting page; here a fired fire special.
+// The game's stats reach the hosting page; here a fired fire special.
 public class KongregateTests
 {
 	[Fact]

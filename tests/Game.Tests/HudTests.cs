@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J15: the game HUD around a launcher and a score that only hold data (prefabs, their scripts never
+// The game HUD around a launcher and a score that only hold data (prefabs, their scripts never
 // run); the test makes the calls the launcher's script makes.
 public class HudTests : IDisposable
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J7: the load menu of "singlePlay 1".
+// The load menu of "singlePlay 1".
 public class LoadMenuTests
 {
 	[Fact]

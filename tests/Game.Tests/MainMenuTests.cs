@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J3: the main menu.
+// The main menu.
 public class MainMenuTests
 {
 	static start Menu()

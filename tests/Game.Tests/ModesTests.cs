@@ -43,7 +43,7 @@ static class Modes
 	public static float[] ScoreLights() { return GameObject.Find("scoreLights").GetComponentsInChildren<Light>().Select(l => l.intensity).ToArray(); }
 }
 
-// J9: Infinity mode.
+// Infinity mode.
 public class InfinityTests
 {
 	[Fact]
@@ -82,7 +82,7 @@ public class InfinityTests
 	}
 }
 
-// J10: Breakus Outus.
+// Breakus Outus.
 public class BreakoutTests
 {
 	[Fact]
@@ -152,7 +152,7 @@ public class BreakoutTests
 	}
 }
 
-// J11: Midnight Madness and the atmosphere.
+// Midnight Madness and the atmosphere.
 public class MidnightTests
 {
 	[Fact]
@@ -242,7 +242,7 @@ public class MidnightTests
 	}
 }
 
-// J12: the elemental specials.
+// The elemental specials.
 public class SpecialsTests
 {
 	// 28 water balls below the core, a fire spine above it holding one more water ball at its top.

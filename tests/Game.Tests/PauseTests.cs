@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J13: the pause and in-game menu.
+// The pause and in-game menu.
 public class PauseTests
 {
 	static batSingleplay Playing()

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J4 and J5: the tutorial and credits screens.
+// The tutorial and credits screens.
 public class ScreensTests
 {
 	// The audio as the main menu leaves it when it loads the screen.

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J6: the input manager and the settings screen.
+// The input manager and the settings screen.
 public class SettingsTests
 {
 	static configMenu Inputs()

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J22: the small behaviours.
+// The small behaviours.
 public class SmallBehaviourTests
 {
 	static T Add<T>(string name, Vector3 position) where T : Component

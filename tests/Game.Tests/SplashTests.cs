@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J2: the splash loader.
+// The splash loader.
 public class SplashTests
 {
 	static GameObject Shape(string name)

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J17: network versus.
+// Network versus.
 public class VersusTests
 {
 	static readonly string[] colours = { "water", "fire", "gold", "air", "earth", "silver", "copper", "black" };

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J18: the Zuma mini-game. The frog turns about the centre and fires marbles up into the chain,
+// The Zuma mini-game. The frog turns about the centre and fires marbles up into the chain,
 // which runs left along y = 4 on a path of two waypoints.
 public class ZumaTests
 {
