@@ -26,7 +26,7 @@ public class MainMenuTests
 	[Fact]
 	public void TheCreditsButtonFadesTheMusicAndLoadsTheCredits()
 	{
-		start menu = Menu();
+		Menu();
 		Host.Frames(30);
 		AudioController ac = AudioController.Instance;
 		Assert.Equal(SoundContext.MAINMENU, ac.currentContext);

@@ -68,7 +68,7 @@ public class InfinityTests
 	{
 		Stage.Fresh();
 		PlayerPrefs.SetInt("highscoreInfinity", 1000);
-		batSingleplay bat = Arena.Build();
+		Arena.Build();
 		Host.Frames(2);
 		Host.ClickButton("Modus");
 		Modes.Entry(2);
