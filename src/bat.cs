@@ -131,7 +131,6 @@ public class bat : MonoBehaviour {
 	// niveau
 	public int difficulty = 1;
 	private string lvl;
-	private static Dictionary<string, int> be;
 	
 	//core speed
 	public CoreAnimator coreScript;
