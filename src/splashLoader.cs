@@ -298,7 +298,7 @@ public class splashLoader : MonoBehaviour
 			
 			iTween.ScaleTo(filling.gameObject, args);
 
-			base.StartCoroutine("AnimationEnded");
+			StartCoroutine("AnimationEnded");
 
 			 this.isAnimatingValue = true;
 		}
